@@ -94,7 +94,7 @@ namespace EvdaFen
             {
                 DalmevelGenerationDiffSetnewIndexNative(objPtr, newIndex);
                 DalmevelGenerationDiffSetoldIndexNative(objPtr, oldIndex);
-                DalmevelGenerationDiffSetparticipantNative(objPtr, participant.GetObjectPtr());
+                DalmevelGenerationDiffSetparticipantNative(objPtr, participant != null ? participant.GetObjectPtr() : System.IntPtr.Zero);
                 return objPtr;
             }
 

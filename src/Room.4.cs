@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Security;
-using AOT;
-using Conference;
 namespace EvdaFen
 {
     public partial class Room : IDisposable
