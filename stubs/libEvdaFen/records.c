@@ -61,7 +61,7 @@ NUM(RateShaperStats, packetsRetransmit, uint32_t)
 KIND(RemoteVideoSourceStats)
 
 KIND(RoleAuthorization)
-NUM(RoleAuthorization, hasPassCode, int32_t)
+BOOL(RoleAuthorization, hasPassCode)
 STR(RoleAuthorization, passCode)
 
 KIND(RoomInfo)
