@@ -140,6 +140,23 @@ void **vec_table(vec *v, int32_t *size);
 #define CSTR(NAME) \
     EXPORT const char *NAME(const char *s) { return s; }
 
+/*
+ * The in-process service (user.c), shared by every user in the process so that two users in one
+ * process can meet. What user.c and room.c share:
+ * - a user's base: "id" (the user name after login; a guest's display name), "displayName",
+ *   "loggedIn", "host"; "recentRooms" (room bases, newest first) and "favoriteRooms";
+ * - a room's base: "id", "type" (the C# Room.RoomType), "owner" (a user id), "props" (a
+ *   sub-record holding the RoomProperties fields under their own names: name, description,
+ *   password, owners, moderators, members, isMembersOnly...), "entered" (the room handles now in
+ *   the room), "log" (chat message records), "deleted";
+ * - a room handle's own slot "user": the user handle it belongs to, whose listeners hear it.
+ */
+rec *service_user(const char *id);
+rec *service_room(const char *id);
+rec *service_room_handle(rec *room, rec *user);
+bool service_invite(rec *room, rec *inviter, const char *invitee, const char *message);
+bool service_cancel_invite(rec *room, const char *invitee, const char *message);
+
 /* Callback types, from the C# delegates. */
 typedef void (*OnAuthTypes_fn)(void *u, int32_t result, void *authTypes);
 typedef void (*OnAuthTypesWebProxyCredentialsRequest_fn)(void *u, void *webProxyAddress);
