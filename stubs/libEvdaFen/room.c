@@ -495,6 +495,7 @@ EXPORT bool DalmevelRoomSetDynamicGenerationPositionNative(rec *r, uint32_t gene
     return true;
 }
 
+/* The stand-in does no media, so all of the CPU is free (100 %) for encoding and decoding. */
 static void tell_resources(rec *r)
 {
     OnAvailableResourcesChanged_fn f = fn(r, "onAvailableResourcesChanged");
