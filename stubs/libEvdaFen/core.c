@@ -16,13 +16,15 @@ vec *vec_new(void)
 
 void vec_clear(vec *v)
 {
-    if (v->strings)
-        for (int i = 0; i < v->n; i++)
+    for (int i = 0; i < v->n; i++)
+        if (v->strings)
             free(v->items[i]);
+        else if (v->records)
+            rec_free(v->items[i]);
     free(v->items);
     v->items = NULL;
     v->n = 0;
-    v->strings = false;
+    v->strings = v->records = false;
 }
 
 void vec_free(vec *v)
@@ -86,12 +88,24 @@ void vec_set_ints(vec *v, int32_t *items, int n)
         vec_push(v, (void *)(intptr_t)items[i]);
 }
 
+/* Keeps a copy of each record given; one that is already in the list stays as it is. */
+void vec_set_recs(vec *v, rec **items, int n)
+{
+    vec own = {0};
+    for (int i = 0; i < n; i++)
+        vec_push(&own, vec_remove(v, items[i]) ? items[i] : rec_clone(items[i]));
+    vec_clear(v);
+    *v = own;
+    v->records = true;
+}
+
 void vec_copy(vec *dst, vec *src)
 {
     vec_clear(dst);
     dst->strings = src->strings;
+    dst->records = src->records;
     for (int i = 0; i < src->n; i++)
-        vec_push(dst, src->strings ? dup_str(src->items[i]) : src->items[i]);
+        vec_push(dst, src->strings ? dup_str(src->items[i]) : src->records ? rec_clone(src->items[i]) : src->items[i]);
 }
 
 void **vec_table(vec *v, int32_t *size)
@@ -226,6 +240,14 @@ rec *rec_sub(rec *r, const char *name)
         s->owned = true;
     }
     return s->ptr;
+}
+
+/* Copies v's fields into the record's own sub-record, which stays where it is. */
+void rec_set_sub(rec *r, const char *name, rec *v)
+{
+    rec *sub = rec_sub(r, name);
+    if (v && v != sub)
+        rec_assign(sub, v);
 }
 
 vec *rec_vec(rec *r, const char *name)

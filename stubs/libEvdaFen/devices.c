@@ -8,17 +8,17 @@ HANDLE(Call)
 
 HANDLE(Endpoint)
 
-HANDLE(LocalMicrophone)
+SHARED(LocalMicrophone)
 
-HANDLE(LocalMonitor)
+SHARED(LocalMonitor)
 
-HANDLE(LocalRenderer)
+SHARED(LocalRenderer)
 
-HANDLE(LocalSpeaker)
+SHARED(LocalSpeaker)
 
-HANDLE(LocalWindowShare)
+SHARED(LocalWindowShare)
 
-HANDLE(Participant)
+SHARED(Participant)
 
 /* A new device made from NULL gets its id and name from the number of its kind made so far. */
 static rec *new_device(rec *other, const char *kind, const char *label, int *made)
@@ -35,13 +35,13 @@ static rec *new_device(rec *other, const char *kind, const char *label, int *mad
     return d;
 }
 
-/* Like HANDLE, with the id and name of a new device worked out when it is made. */
+/* Like SHARED, with the id and name of a new device worked out when it is made. */
 #define DEVICE(K, KIND, LABEL) \
     static int K##_made; \
     EXPORT rec *Dalmevel##K##ConstructCopyNative(rec *other) { return new_device(other, KIND, LABEL, &K##_made); } \
     EXPORT void Dalmevel##K##DestructNative(rec *o) { rec_release(o); } \
-    EXPORT void *Dalmevel##K##GetUserDataNative(rec *o) { return o->userdata; } \
-    EXPORT void Dalmevel##K##SetUserDataNative(rec *o, void *d) { o->userdata = d; }
+    EXPORT void *Dalmevel##K##GetUserDataNative(rec *o) { return o->base->userdata; } \
+    EXPORT void Dalmevel##K##SetUserDataNative(rec *o, void *d) { o->base->userdata = d; }
 
 /* A renderer lists the ids of the sources added to it; it returns how many it then shows. */
 static uint64_t renderer_add(rec *source, rec *renderer)
@@ -265,18 +265,17 @@ EXPORT bool DalmevelLocalCameraSetNudgeTimesNative(rec *c, uint64_t panTime, uin
     return true;
 }
 
-/* The capabilities record is the caller's; until one is set, an empty one of the camera's own. */
+/* The camera keeps a copy of the capabilities record it is given; until then, an empty one. */
 EXPORT rec *DalmevelLocalCameraGetControlCapabilitiesNative(rec *c)
 {
-    rec *caps = rec_ptr(c, "controlCapabilities");
-    return caps ? caps : rec_sub(c, "noControlCapabilities");
+    return rec_sub(c, "controlCapabilities");
 }
 
 EXPORT bool DalmevelLocalCameraSetControlCapabilitiesNative(rec *c, rec *caps)
 {
     if (!caps)
         return false;
-    rec_set_ptr(c, "controlCapabilities", caps);
+    rec_set_sub(c, "controlCapabilities", caps);
     return true;
 }
 

@@ -10,12 +10,30 @@
 #include <time.h>
 #include "standin.h"
 
-/* A room handle leaves the room it is in when it goes, without telling anyone. */
+/* The lists of the devices a room handle selects, each holding the room's own device handles. */
+static const char *const device_lists[] = {
+    "cameras", "mics", "monitors", "renderers", "speakers", "windowShares", "virtualVideoSources",
+    "virtualWindowShares", NULL,
+};
+
+static void release_all(vec *v)
+{
+    for (int i = 0; i < v->n; i++)
+        rec_release(v->items[i]);
+    vec_clear(v);
+}
+
+/* A room handle leaves the room it is in when it goes, without telling anyone, and lets go of the
+ * devices it selected. */
 EXPORT rec *DalmevelRoomConstructCopyNative(rec *other) { return rec_copy(other); }
 EXPORT void DalmevelRoomDestructNative(rec *r)
 {
-    if (r)
-        vec_remove(rec_vec(r, "entered"), r);
+    if (!r)
+        return;
+    vec_remove(rec_vec(r, "entered"), r);
+    for (int i = 0; device_lists[i]; i++)
+        release_all(&rec_own(r, device_lists[i])->list);
+    rec_release(rec_own(r, "dynamicRenderer")->ptr);
     rec_release(r);
 }
 EXPORT void *DalmevelRoomGetUserDataNative(rec *r) { return r->userdata; }
@@ -319,22 +337,36 @@ EXPORT bool DalmevelRoomDisableMediaNative(rec *r)
     return true;
 }
 
-/* ---- devices: the handle pointers the caller gave, so GetSelected... finds its wrappers ---- */
+/* ---- devices: the room keeps a handle of its own on each device it selects ---- */
 
-static void add_device(rec *r, const char *list, void *device, int32_t removeOthers)
+/* The room's own handle on the device that the caller's handle is on, taken out of the list. */
+static rec *take_device(vec *v, rec *device)
 {
-    vec *v = &rec_own(r, list)->list;
-    if (removeOthers)
-        vec_clear(v);
-    if (device) {
-        vec_remove(v, device);
-        vec_push(v, device);
+    for (int i = 0; device && i < v->n; i++) {
+        rec *own = v->items[i];
+        if (own->base == device->base) {
+            vec_remove(v, own);
+            return own;
+        }
     }
+    return NULL;
 }
 
-static void remove_device(rec *r, const char *list, void *device)
+/* Returns the room's own handle on the device, now last in the list. */
+static rec *add_device(rec *r, const char *list, rec *device, int32_t removeOthers)
 {
-    vec_remove(&rec_own(r, list)->list, device);
+    vec *v = &rec_own(r, list)->list;
+    rec *own = take_device(v, device);
+    if (removeOthers)
+        release_all(v);
+    if (device)
+        vec_push(v, own ? own : rec_copy(device));
+    return device ? v->items[v->n - 1] : NULL;
+}
+
+static void remove_device(rec *r, const char *list, rec *device)
+{
+    rec_release(take_device(&rec_own(r, list)->list, device));
 }
 
 static void selected(rec *r, const char *list, vec *out)
@@ -358,15 +390,16 @@ EXPORT void DalmevelRoomAddLocalCameraNative(rec *r, void *localCamera, int32_t 
     add_device(r, "cameras", localCamera, removeOthers);
 }
 
+/* "rawMics" lists the room's own handles (of "mics") on the microphones added without AES. */
 EXPORT void DalmevelRoomAddLocalMicrophoneNative(rec *r, void *localMicrophone, int32_t removeOthers, int32_t isAES)
 {
-    add_device(r, "mics", localMicrophone, removeOthers);
     vec *raw = &rec_own(r, "rawMics")->list;
+    rec *own = add_device(r, "mics", localMicrophone, removeOthers);
     if (removeOthers)
         vec_clear(raw);
-    vec_remove(raw, localMicrophone);
-    if (localMicrophone && !isAES)
-        vec_push(raw, localMicrophone);
+    vec_remove(raw, own);
+    if (own && !isAES)
+        vec_push(raw, own);
     unprocessed_audio(r);
 }
 
@@ -408,8 +441,8 @@ EXPORT void DalmevelRoomRemoveLocalCameraNative(rec *r, void *localCamera)
 
 EXPORT void DalmevelRoomRemoveLocalMicrophoneNative(rec *r, void *localMicrophone)
 {
+    take_device(&rec_own(r, "rawMics")->list, localMicrophone);
     remove_device(r, "mics", localMicrophone);
-    remove_device(r, "rawMics", localMicrophone);
     unprocessed_audio(r);
 }
 
@@ -475,9 +508,12 @@ EXPORT void DalmevelRoomGetSelectedLocalWindowSharesNative(rec *r, void *windowS
 
 /* ---- local settings ---- */
 
-EXPORT bool DalmevelRoomSetDynamicLocalRendererNative(rec *r, void *renderer)
+EXPORT bool DalmevelRoomSetDynamicLocalRendererNative(rec *r, rec *renderer)
 {
-    rec_own(r, "dynamicRenderer")->ptr = renderer;
+    slot *s = rec_own(r, "dynamicRenderer");
+    rec *old = s->ptr;
+    s->ptr = renderer ? rec_copy(renderer) : NULL;
+    rec_release(old);
     return true;
 }
 

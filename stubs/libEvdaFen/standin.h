@@ -18,11 +18,13 @@
 /* The library is built with -fvisibility=hidden: only what is marked here is exported. */
 #define EXPORT __attribute__((visibility("default")))
 
-/* A list of element pointers (records or owned strings) or of int32 values. */
+/* A list of element pointers (owned strings, owned records or borrowed pointers) or of int32
+ * values. */
 typedef struct vec {
     int n;
     void **items;
     bool strings;
+    bool records;
 } vec;
 
 /* One named field of a record. */
@@ -66,6 +68,7 @@ void rec_set_str(rec *r, const char *name, const char *v);
 void *rec_ptr(rec *r, const char *name);
 void rec_set_ptr(rec *r, const char *name, void *v);
 rec *rec_sub(rec *r, const char *name);
+void rec_set_sub(rec *r, const char *name, rec *v);
 vec *rec_vec(rec *r, const char *name);
 
 vec *vec_new(void);
@@ -78,6 +81,7 @@ int vec_find_str(vec *v, const char *s);
 void vec_set_ptrs(vec *v, void **items, int n);
 void vec_set_strs(vec *v, char **items, int n);
 void vec_set_ints(vec *v, int32_t *items, int n);
+void vec_set_recs(vec *v, rec **items, int n);
 void vec_copy(vec *dst, vec *src);
 void **vec_table(vec *v, int32_t *size);
 
@@ -92,6 +96,15 @@ void **vec_table(vec *v, int32_t *size);
     EXPORT void Dalmevel##K##DestructNative(rec *o) { rec_release(o); } \
     EXPORT void *Dalmevel##K##GetUserDataNative(rec *o) { return o->userdata; } \
     EXPORT void Dalmevel##K##SetUserDataNative(rec *o, void *d) { o->userdata = d; }
+
+/* A local device's or a participant's user data belongs to the object that all its handles
+ * share, so a room's own handle on it maps back to the caller's live wrapper, and to zero once
+ * that wrapper is gone. */
+#define SHARED(K) \
+    EXPORT rec *Dalmevel##K##ConstructCopyNative(rec *other) { return rec_copy(other); } \
+    EXPORT void Dalmevel##K##DestructNative(rec *o) { rec_release(o); } \
+    EXPORT void *Dalmevel##K##GetUserDataNative(rec *o) { return o->base->userdata; } \
+    EXPORT void Dalmevel##K##SetUserDataNative(rec *o, void *d) { o->base->userdata = d; }
 
 #define STR(K, F) \
     EXPORT const char *Dalmevel##K##Get##F##Native(rec *o) { return rec_str(o, #F); } \
@@ -111,10 +124,11 @@ void **vec_table(vec *v, int32_t *size);
     EXPORT void *Dalmevel##K##Get##F##Native(rec *o) { return rec_ptr(o, #F); } \
     EXPORT void Dalmevel##K##Set##F##Native(rec *o, void *v) { rec_set_ptr(o, #F, v); }
 
-/* A record-valued field that the caller reads at once: a fresh record holds an empty one. */
+/* A record-valued field, a record of its own: a fresh record holds an empty one, and the setter
+ * copies the record it is given. */
 #define SUB(K, F) \
     EXPORT rec *Dalmevel##K##Get##F##Native(rec *o) { return rec_sub(o, #F); } \
-    EXPORT void Dalmevel##K##Set##F##Native(rec *o, rec *v) { rec_set_ptr(o, #F, v); }
+    EXPORT void Dalmevel##K##Set##F##Native(rec *o, rec *v) { rec_set_sub(o, #F, v); }
 
 /* Get<x>ArrayNative(container, &size) gives a fresh table; Free<x>ArrayNative frees the table. */
 #define TABLE(GET, FREE) \

@@ -117,11 +117,9 @@ public class DeviceTests
         using var a = new LocalCamera(IntPtr.Zero);
         using var b = new LocalCamera(IntPtr.Zero);
         var own = a.GetControlCapabilities();
-        Assert.NotEqual(IntPtr.Zero, own.GetObjectPtr());
-        Assert.NotEqual(own.GetObjectPtr(), b.GetControlCapabilities().GetObjectPtr());
         Assert.False(b.SetControlCapabilities(null));
         Assert.True(b.SetControlCapabilities(own));
-        Assert.Equal(own.GetObjectPtr(), b.GetControlCapabilities().GetObjectPtr());
+        Assert.NotEqual(own.GetObjectPtr(), b.GetControlCapabilities().GetObjectPtr());
         b.SetControlDigital(true);
         Assert.True(b.IsControlDigital());
         Assert.False(a.IsControlDigital());

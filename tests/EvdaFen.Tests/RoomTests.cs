@@ -232,6 +232,16 @@ public class RoomTests
             () => { var l = new List<LocalSpeaker>(); room.GetSelectedLocalSpeakers(ref l); return l; });
         CheckDevices(() => new LocalWindowShare(IntPtr.Zero), room.AddLocalWindowShare, room.RemoveLocalWindowShare,
             () => { var l = new List<LocalWindowShare>(); room.GetSelectedLocalWindowShares(ref l); return l; });
+
+        // The room keeps its own hold on a selected camera whose wrapper is gone.
+        var camera = new LocalCamera(IntPtr.Zero);
+        string id = camera.GetId();
+        room.AddLocalCamera(camera, false);
+        camera.Dispose();
+        var cameras = new List<LocalCamera>();
+        room.GetSelectedLocalCameras(ref cameras);
+        Assert.NotSame(camera, Assert.Single(cameras));
+        Assert.Equal(id, cameras[0].GetId());
     }
 
     [Fact]
@@ -341,12 +351,19 @@ public class RoomTests
         Ear guestEar = Enter(guestRoom);
         Assert.True(guestRoom.RegisterRoomPropertiesEventListener(guestEar));
 
-        SetProperties(ownerRoom, p => p.description = "weekly sync");
+        // The room keeps its own copy of a profile: the caller's may change or go.
+        var profile = Room.RoomProperties.RoomParticipantProfileFactory.Create();
+        profile.userId = "r9-guest";
+        SetProperties(ownerRoom, p => { p.description = "weekly sync"; p.participantProfiles.Add(profile); });
         Assert.Equal(new[] { "PropertiesChanged weekly sync" }, guestEar.Take());
+        profile.userId = "changed";
+        profile.GetObjectPtr();
+        Room.RoomProperties.RoomParticipantProfileFactory.Destroy(profile);
         SetProperties(guestRoom, p => p.description = "hijacked", "SetProperties RoomsetpropertiesresultUnauthorized");
         var ear = new Ear();
         Assert.True(guestRoom.GetRoomProperties(ear));
         Assert.Equal("weekly sync", ear.Props.description);
+        Assert.Equal("r9-guest", Assert.Single(ear.Props.participantProfiles).userId);
         Assert.Empty(guestEar.Log);
     }
 
