@@ -20,8 +20,9 @@ SHARED(LocalWindowShare)
 
 SHARED(Participant)
 
-/* A new device made from NULL gets its id and name from the number of its kind made so far. */
-static rec *new_device(rec *other, const char *kind, const char *label, int *made)
+/* A new device made from NULL gets its id and name from the number of its kind made so far,
+ * and what init gives it. */
+static rec *new_device(rec *other, const char *kind, const char *label, int *made, void (*init)(rec *))
 {
     rec *d = rec_copy(other);
     if (!other) {
@@ -31,14 +32,16 @@ static rec *new_device(rec *other, const char *kind, const char *label, int *mad
         rec_set_str(d, "id", buf);
         snprintf(buf, sizeof buf, "%s %d", label, *made);
         rec_set_str(d, "name", buf);
+        if (init)
+            init(d);
     }
     return d;
 }
 
 /* Like SHARED, with the id and name of a new device worked out when it is made. */
-#define DEVICE(K, KIND, LABEL) \
+#define DEVICE(K, KIND, LABEL, INIT) \
     static int K##_made; \
-    EXPORT rec *Dalmevel##K##ConstructCopyNative(rec *other) { return new_device(other, KIND, LABEL, &K##_made); } \
+    EXPORT rec *Dalmevel##K##ConstructCopyNative(rec *other) { return new_device(other, KIND, LABEL, &K##_made, INIT); } \
     EXPORT void Dalmevel##K##DestructNative(rec *o) { rec_release(o); } \
     EXPORT void *Dalmevel##K##GetUserDataNative(rec *o) { return o->base->userdata; } \
     EXPORT void Dalmevel##K##SetUserDataNative(rec *o, void *d) { o->base->userdata = d; }
@@ -109,7 +112,38 @@ static bool set_profile(rec *c, const char *name, int32_t profile)
     return true;
 }
 
-DEVICE(LocalCamera, "camera", "Camera")
+/* Every stand-in camera can capture 640x360 and 1280x720 at 30 frames a second and 1920x1080 at
+ * 15 (frame intervals in nanoseconds): its video capabilities, records of its own. */
+static void camera_init(rec *c)
+{
+    static const uint64_t caps[][3] = {{640, 360, 33333333}, {1280, 720, 33333333}, {1920, 1080, 66666666}};
+    for (int i = 0; i < 3; i++) {
+        char name[32];
+        snprintf(name, sizeof name, "capability%d", i);
+        rec *cap = rec_sub(c, name);
+        rec_set_num(cap, "width", caps[i][0]);
+        rec_set_num(cap, "height", caps[i][1]);
+        rec_set_num(cap, "frameInterval", caps[i][2]);
+        vec_push(rec_vec(c, "capabilities"), cap);
+    }
+}
+
+/* A constraint is the camera's own capabilities among those given; none of them, none is set. */
+static bool constrain(rec *c, vec *given)
+{
+    vec *own = rec_vec(c, "capabilities"), picked = {0};
+    for (int i = 0; given && i < given->n; i++)
+        for (int j = 0; j < own->n; j++)
+            if (own->items[j] == given->items[i])
+                vec_push(&picked, given->items[i]);
+    if (!picked.n)
+        return false;
+    vec_clear(rec_vec(c, "constraint"));
+    *rec_vec(c, "constraint") = picked;
+    return true;
+}
+
+DEVICE(LocalCamera, "camera", "Camera", camera_init)
 TABLE(DalmevelLocalCameraGetVideoCapabilitiesGetcapabilitiesArrayNative, DalmevelLocalCameraGetVideoCapabilitiesFreecapabilitiesArrayNative)
 SETARRAY(DalmevelLocalCameraSetCapabilitiesConstraintSetcapabilitiesArrayNative, vec_set_ptrs)
 SETARRAY(DalmevelLocalCameraSetConstraintsSetcapabilitiesArrayNative, vec_set_ptrs)
@@ -156,30 +190,30 @@ EXPORT bool DalmevelLocalCameraRemoveFromRemoteRendererNative(rec *c, rec *remot
     return renderer_remove(c, remoteRenderer);
 }
 
-/* The capabilities last set are the camera's capabilities; it has none until then. */
+/* The capabilities the camera is constrained to, else all of them. */
 EXPORT bool DalmevelLocalCameraGetVideoCapabilitiesNative(rec *c, vec *capabilities)
 {
     if (!capabilities)
         return false;
-    vec_copy(capabilities, rec_vec(c, "capabilities"));
+    vec *constraint = rec_vec(c, "constraint");
+    vec_copy(capabilities, constraint->n ? constraint : rec_vec(c, "capabilities"));
     return capabilities->n > 0;
 }
 
 EXPORT bool DalmevelLocalCameraSetCapabilitiesConstraintNative(rec *c, vec *capabilities, uint32_t temporalSpatialTradeOff)
 {
-    if (!capabilities || capabilities->n == 0)
+    if (!constrain(c, capabilities))
         return false;
-    vec_copy(rec_vec(c, "capabilities"), capabilities);
     rec_set_num(c, "temporalSpatialTradeOff", temporalSpatialTradeOff);
     return true;
 }
 
+/* The bounds, and the capabilities constraint when capabilities are given. */
 EXPORT bool DalmevelLocalCameraSetConstraintsNative(rec *c, uint32_t minWidth, uint32_t minHeight, uint32_t maxWidth, uint32_t maxHeight, uint32_t maxFrameInterval, uint32_t minFrameInterval, uint32_t aspectRatioWidth, uint32_t aspectRatioHeight, uint32_t temporalSpatialTradeOff, vec *capabilities)
 {
     if (!capabilities || !set_bounds(c, minWidth, minHeight, maxWidth, maxHeight, maxFrameInterval, minFrameInterval, aspectRatioWidth, aspectRatioHeight, temporalSpatialTradeOff))
         return false;
-    vec_copy(rec_vec(c, "capabilities"), capabilities);
-    return true;
+    return !capabilities->n || constrain(c, capabilities);
 }
 
 EXPORT bool DalmevelLocalCameraSetBoundsConstraintNative(rec *c, uint32_t minWidth, uint32_t minHeight, uint32_t maxWidth, uint32_t maxHeight, uint64_t maxFrameInterval, uint64_t minFrameInterval, uint32_t aspectRatioWidth, uint32_t aspectRatioHeight, uint32_t temporalSpatialTradeOff)
@@ -345,7 +379,7 @@ EXPORT void DalmevelLocalCameraSetTargetBitRateNative(rec *c, uint32_t bitRate)
     rec_set_num(c, "targetBitRate", bitRate);
 }
 
-DEVICE(RemoteWindowShare, "windowshare", "Window share")
+DEVICE(RemoteWindowShare, "windowshare", "Window share", NULL)
 
 EXPORT const char *DalmevelRemoteWindowShareGetIdNative(rec *w)
 {

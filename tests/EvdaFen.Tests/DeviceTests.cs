@@ -6,8 +6,6 @@ using Xunit;
 
 public class DeviceTests
 {
-    static IEnumerable<IntPtr> Ptrs(IEnumerable<VideoCapability> caps) => caps.Select(c => c.GetObjectPtr()).ToList();
-
     [Fact]
     public void NewCamerasHaveTheirOwnIdAndNameAndAnUnknownPosition()
     {
@@ -50,24 +48,20 @@ public class DeviceTests
     }
 
     [Fact]
-    public void CapabilitiesSetAreTheOnesReadBack()
+    public void CameraIsConstrainedToOneOfItsOwnCapabilities()
     {
-        var planes = Enumerable.Range(0, 3).Select(_ => VideoPlaneFactory.Create()).ToList();
-        var caps = planes.Select(p => new VideoCapability(p.GetObjectPtr())).ToList();
-        using (var camera = new LocalCamera(IntPtr.Zero))
-        {
-            var read = new List<VideoCapability>();
-            Assert.False(camera.GetVideoCapabilities(ref read));
-            Assert.Empty(read);
-            Assert.False(camera.SetCapabilitiesConstraint(new List<VideoCapability>(), 0));
-            Assert.True(camera.SetCapabilitiesConstraint(caps.Take(2).ToList(), 50));
-            Assert.True(camera.GetVideoCapabilities(ref read));
-            Assert.Equal(Ptrs(caps.Take(2)), Ptrs(read));
-            Assert.True(camera.SetConstraints(320, 180, 1280, 720, 66666666, 33333333, 16, 9, 50, caps.Skip(2).ToList()));
-            Assert.True(camera.GetVideoCapabilities(ref read));
-            Assert.Equal(Ptrs(caps.Skip(2)), Ptrs(read));
-        }
-        planes.ForEach(VideoPlaneFactory.Destroy);
+        using var camera = new LocalCamera(IntPtr.Zero);
+        using var other = new LocalCamera(IntPtr.Zero);
+        var caps = new List<VideoCapability>();
+        var others = new List<VideoCapability>();
+        Assert.True(camera.GetVideoCapabilities(ref caps));
+        Assert.True(other.GetVideoCapabilities(ref others));
+        Assert.True(caps.Count > 1);
+        Assert.False(camera.SetCapabilitiesConstraint(others, 50));
+        Assert.True(camera.SetCapabilitiesConstraint(new List<VideoCapability> { caps[1] }, 50));
+        var read = new List<VideoCapability>();
+        Assert.True(camera.GetVideoCapabilities(ref read));
+        Assert.Equal(caps[1].GetObjectPtr(), Assert.Single(read).GetObjectPtr());
     }
 
     [Fact]
