@@ -191,6 +191,54 @@ static void tell_left(rec *h, rec *p)
         f(h, p);
 }
 
+static bool holds(vec *v, void *item)
+{
+    for (int i = 0; i < v->n; i++)
+        if (v->items[i] == item)
+            return true;
+    return false;
+}
+
+/*
+ * What h hears of the participants now in its room. The dynamic selection is the other
+ * participants, most recently joined first, no more than h's maximum of remote video sources when
+ * one is set. The stand-in does no audio, so the loudest is the most recently joined other
+ * participant, audio-only when it has no camera selected in the room, never static; h hears it
+ * when it changes.
+ */
+static void tell_selection(rec *h)
+{
+    OnDynamicParticipantChanged_fn dynamic = fn(h, "onDynamicParticipantChanged");
+    OnLoudestParticipantChanged_fn loudest = fn(h, "onLoudestParticipantChanged");
+    vec *e = entered(h), all = {0};
+    rec *top = NULL;
+    for (int i = e->n - 1; i >= 0; i--) {
+        rec *o = e->items[i];
+        if (strcmp(uid(o), uid(h)) == 0 || holds(&all, participant(o)))
+            continue;
+        top = top ? top : o;
+        vec_push(&all, participant(o));
+    }
+    int max = (int)own_num(h, "maxVideoSources");
+    vec shown = {max && max < all.n ? max : all.n, all.items, false, false};
+    if (dynamic)
+        dynamic(h, &shown);
+    slot *last = rec_own(h, "loudest");
+    if (last->ptr != (top ? participant(top) : NULL)) {
+        last->ptr = top ? participant(top) : NULL;
+        if (top && loudest)
+            loudest(h, last->ptr, rec_own(top, "cameras")->list.n == 0, 0);
+    }
+    vec_clear(&all);
+}
+
+static void tell_selections(rec *r)
+{
+    vec *e = entered(r);
+    for (int i = 0; i < e->n; i++)
+        tell_selection(e->items[i]);
+}
+
 static void put_first(vec *v, void *item)
 {
     vec_remove(v, item);
@@ -213,6 +261,7 @@ static void join(rec *r)
     vec_free(o);
     if (own_num(r, "reportLocal"))
         tell_joined(r, participant(r));
+    tell_selections(r);
 }
 
 /* r goes out of the room for reason: everyone else hears it left, r hears it exited. */
@@ -227,6 +276,7 @@ static void part(rec *r, int32_t reason)
     vec_free(o);
     if (own_num(r, "reportLocal"))
         tell_left(r, participant(r));
+    tell_selections(r);
     OnExited_fn exited = fn(r, "onExited");
     if (exited)
         exited(r, reason);
@@ -1087,6 +1137,10 @@ EXPORT bool DalmevelRoomRegisterParticipantEventListenerNative(rec *r, OnPartici
     set_fn(r, "onParticipantLeft", onParticipantLeft);
     set_fn(r, "onDynamicParticipantChanged", onDynamicParticipantChanged);
     set_fn(r, "onLoudestParticipantChanged", onLoudestParticipantChanged);
+    /* Registered in a room, the listener hears the current selection and loudest once. */
+    rec_own(r, "loudest")->ptr = NULL;
+    if (is_in(r))
+        tell_selection(r);
     return true;
 }
 

@@ -23,6 +23,9 @@ public class RoomTests
         public Room Room;
         public Room.RoomProperties Props;
         public int Records = -1;
+        public readonly List<Participant> Joined = new();
+        public readonly List<List<Participant>> Selections = new();
+        public readonly List<(Participant, bool, bool)> Loudest = new();
 
         void Add(params object[] args) => Log.Add(string.Join(" ", args));
         public List<string> Take() { var heard = Log.ToList(); Log.Clear(); return heard; }
@@ -50,10 +53,10 @@ public class RoomTests
         public void OnMessageTypingIndication(Participant participant, ChatMessage.ChatMessageTypingIndication typingIndication)
             => Add("Typing", typingIndication);
         public void OnModerationResult(Room.RoomModerationResult result, string userContext) => Add("Moderation", result, userContext);
-        public void OnParticipantJoined(Participant participant) => Add("Joined", participant != null);
+        public void OnParticipantJoined(Participant participant) { Joined.Add(participant); Add("Joined", participant != null); }
         public void OnParticipantLeft(Participant participant) => Add("Left", participant != null);
-        public void OnDynamicParticipantChanged(List<Participant> selectedParticipants) => Add("Dynamic");
-        public void OnLoudestParticipantChanged(Participant participant, bool isAudioOnly, bool isStatic) => Add("Loudest");
+        public void OnDynamicParticipantChanged(List<Participant> selectedParticipants) => Selections.Add(selectedParticipants);
+        public void OnLoudestParticipantChanged(Participant participant, bool isAudioOnly, bool isStatic) => Loudest.Add((participant, isAudioOnly, isStatic));
         public void OnPipLocationChanged(int x, int y, uint width, uint height, bool isExpanded) => Add("Pip", x, y, width, height, isExpanded);
         public void RecorderInCall(bool recorderInCall) => Add("Recorder", recorderInCall);
         public void OnAvailableResourcesChanged(uint cpuEncode, uint cpuDecode, uint bandwidthSend, uint bandwidthReceive)
@@ -431,6 +434,30 @@ public class RoomTests
         Assert.Equal(new[] { "InviteCancelled" }, secondEar.Log);
         Assert.True(secondEar.Room.AcceptIncoming(secondEar));
         Assert.Equal("IncomingEntered RoomenterresultCancelled", secondEar.Log.Last());
+    }
+
+    [Fact]
+    public void TheSelectionAndTheLoudestFollowWhoJoinsAndLeaves()
+    {
+        User alice = LogIn("r18-alice"), bob = LogIn("r18-bob"), carol = LogIn("r18-carol");
+        Room aliceRoom = RoomOf(alice, "r18-room");
+        Room bobRoom = RoomOf(bob, "r18-room", create: false), carolRoom = RoomOf(carol, "r18-room", create: false);
+        Ear ear = Enter(aliceRoom);
+        Assert.True(aliceRoom.RegisterParticipantEventListener(ear));
+        bobRoom.AddLocalCamera(new LocalCamera(IntPtr.Zero), false);
+        Enter(bobRoom);
+        Enter(carolRoom);
+        Assert.True(bobRoom.Leave());
+        Participant bobs = ear.Joined[0], carols = ear.Joined[1];
+        Assert.Equal(new[] { new Participant[0], new[] { bobs }, new[] { carols, bobs }, new[] { carols } }, ear.Selections.Select(l => l.ToArray()));
+        Assert.Equal(new[] { (bobs, false, false), (carols, true, false) }, ear.Loudest);
+
+        Assert.True(aliceRoom.SetMaxVideoSources(1));
+        Enter(bobRoom);
+        // Bob comes back as the same participant, now the only one shown.
+        Assert.Same(bobs, ear.Joined[2]);
+        Assert.Equal(new[] { bobs }, ear.Selections.Last());
+        Assert.Equal((bobs, false, false), ear.Loudest.Last());
     }
 
     [Fact]
