@@ -29,6 +29,8 @@ enum { F_OWNER, F_ADMIN, F_MODERATOR, F_MEMBER, F_USER, F_NAME, F_SUBJECT, F_TYP
 /* User.UserSearchField, then "id or display name" for the plain user search. */
 enum { U_UID, U_EMAIL, U_NAME, U_TELNO, U_ANY };
 enum { NET_OK, NET_NONE, NET_NO_PROXY, NET_PROXY_AUTH };
+enum { CONNECTION_OK, CONNECTION_NO_NETWORK = 3 };
+enum { TOKEN_REFRESH, TOKEN_ACCESS };
 enum { REL_AND, REL_OR };
 
 static const char *login_names[] = {
@@ -40,8 +42,9 @@ static const char *login_names[] = {
 static vec users;   /* every user base */
 static vec rooms;   /* every room base */
 static vec handles; /* the live user handles, which hold the listeners */
+static vec issued;  /* the access and refresh tokens issued: "token", "type", "user" */
 static vec revoked; /* tokens invalidated at logout */
-static int counter; /* numbers the rooms made without a given id */
+static int counter; /* numbers the rooms made without a given id, and the tokens */
 
 /* A listener kept in a handle's own slot, called as type T. */
 #define FN(h, T, name) ((T)rec_own((h), (name))->ptr)
@@ -277,14 +280,26 @@ EXPORT void DalmevelUserSetCANative(rec *u, const char *ca, const char *caFilePa
     rec_set_str(u, "caDir", caDir);
 }
 
+/* A logged-in user hears when it is left without TCP and UDP, and when one of them is back. */
+static void set_transport(rec *u, const char *off, int32_t enable)
+{
+    rec *h;
+    bool none = rec_num(u, "noTcp") && rec_num(u, "noUdp");
+    rec_set_num(u, off, !enable);
+    if (!logged_in(u) || none == (rec_num(u, "noTcp") && rec_num(u, "noUdp")))
+        return;
+    EACH_LISTENER(h, u->base, "onConnectionStatusChanged")
+        FN(h, OnConnectionStatusChanged_fn, "onConnectionStatusChanged")(h, none ? CONNECTION_OK : CONNECTION_NO_NETWORK);
+}
+
 EXPORT void DalmevelUserSetTCPTransportNative(rec *u, int32_t enable)
 {
-    rec_set_num(u, "noTcp", !enable);
+    set_transport(u, "noTcp", enable);
 }
 
 EXPORT void DalmevelUserSetUDPTransportNative(rec *u, int32_t enable)
 {
-    rec_set_num(u, "noUdp", !enable);
+    set_transport(u, "noUdp", enable);
 }
 
 EXPORT void DalmevelUserSetWebProxyTransportNative(rec *u, int32_t enable)
@@ -357,7 +372,33 @@ static bool is_token(int kind)
     return kind != AUTH_GUEST && kind != AUTH_PASSWORD && kind != AUTH_CAC;
 }
 
-/* id: the user name, display name or credential; secret: the password or room key, if any. */
+/* The user an access or refresh token of this kind was issued to, or NULL. */
+static const char *token_user(int kind, const char *token)
+{
+    for (int i = 0; i < issued.n; i++) {
+        rec *t = issued.items[i];
+        if (rec_num(t, "type") == (kind == AUTH_ACCESS_TOKEN ? TOKEN_ACCESS : TOKEN_REFRESH) && strcmp(rec_str(t, "token"), token) == 0)
+            return rec_str(t, "user");
+    }
+    return NULL;
+}
+
+/* A new token of the type for the user, kept with the user's session and handed to it. */
+static void issue(rec *u, int type, OnTokenReceived_fn onTokenReceived)
+{
+    char token[600];
+    rec *t = rec_new();
+    snprintf(token, sizeof token, "%s-%s-%d", type == TOKEN_ACCESS ? "access" : "refresh", rec_str(u, "id"), ++counter);
+    rec_set_str(t, "token", token);
+    rec_set_num(t, "type", type);
+    rec_set_str(t, "user", rec_str(u, "id"));
+    vec_push(&issued, t);
+    vec_push_str(rec_vec(u, "tokens"), token);
+    onTokenReceived(u, token, type);
+}
+
+/* id: the user name, display name or credential; secret: the password or room key, if any. An
+ * access or refresh token must be one the service issued. */
 static int login_result(rec *u, int kind, const char *id, const char *secret, const char *host)
 {
     static const int results[] = {LOGIN_OK, LOGIN_NO_NETWORK, LOGIN_CONNECTION_FAILED, LOGIN_WEB_PROXY_AUTH_REQUIRED};
@@ -370,6 +411,8 @@ static int login_result(rec *u, int kind, const char *id, const char *secret, co
     if (kind == AUTH_PASSWORD && !*secret)
         return LOGIN_INVALID_PASSWORD;
     if ((kind == AUTH_GUEST && !*secret) || (is_token(kind) && vec_find_str(&revoked, id) >= 0))
+        return LOGIN_MISC_AUTH_ERROR;
+    if ((kind == AUTH_ACCESS_TOKEN || kind == AUTH_REFRESH_TOKEN) && !token_user(kind, id))
         return LOGIN_MISC_AUTH_ERROR;
     return LOGIN_OK;
 }
@@ -408,19 +451,26 @@ static rec *capabilities(rec *u, int kind)
     return c;
 }
 
-static bool login(rec *u, int kind, const char *id, const char *secret, const char *host, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
+/* A login that succeeds reports the connection OK and issues a new access and refresh token. */
+static bool login(rec *u, int kind, const char *id, const char *secret, const char *host, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
     int result = login_result(u, kind, id, secret, host);
     if (result == LOGIN_WEB_PROXY_AUTH_REQUIRED)
         onWebProxyCredentialsRequest(u, (void *)rec_str(u, "webProxyAddress"));
     attempt(u, result);
     if (result == LOGIN_OK) {
-        rec_set_str(u, "id", id);
-        rec_set_str(u, "displayName", id);
-        rec_set_str(u, "host", host);
+        const char *user = kind == AUTH_ACCESS_TOKEN || kind == AUTH_REFRESH_TOKEN ? token_user(kind, id) : id;
         rec_set_str(u, "token", is_token(kind) ? id : "");
+        rec_set_str(u, "id", user);
+        rec_set_str(u, "displayName", user);
+        rec_set_str(u, "host", host);
         rec_set_num(u, "loggedIn", 1);
         rec_own(u, "onLoggedOut")->ptr = (void *)onLoggedOut;
+        rec_own(u, "onConnectionStatusChanged")->ptr = (void *)onConnectionStatusChanged;
+        vec_clear(rec_vec(u, "tokens"));
+        onConnectionStatusChanged(u, CONNECTION_OK);
+        issue(u, TOKEN_ACCESS, onTokenReceived);
+        issue(u, TOKEN_REFRESH, onTokenReceived);
     }
     rec *caps = capabilities(u, kind);
     onLoginComplete(u, result, secure(u), caps);
@@ -430,40 +480,40 @@ static bool login(rec *u, int kind, const char *id, const char *secret, const ch
 
 EXPORT bool DalmevelUserLoginNative(rec *u, const char *username, const char *password, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_PASSWORD, username, password, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_PASSWORD, username, password, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginAsGuestNative(rec *u, const char *displayName, const char *roomKey, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_GUEST, displayName, roomKey, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_GUEST, displayName, roomKey, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginWithAccessTokenNative(rec *u, const char *accessToken, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_ACCESS_TOKEN, accessToken, NULL, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_ACCESS_TOKEN, accessToken, NULL, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginWithCACNative(rec *u, const char *certificate, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_CAC, certificate, NULL, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_CAC, certificate, NULL, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginWithRefreshTokenNative(rec *u, const char *refreshToken, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_REFRESH_TOKEN, refreshToken, NULL, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_REFRESH_TOKEN, refreshToken, NULL, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginWithSAMLNative(rec *u, const char *key, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_SAML, key, NULL, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_SAML, key, NULL, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
 EXPORT bool DalmevelUserLoginWithTenantTokenNative(rec *u, const char *provisionToken, const char *host, uint32_t port, const char *serviceType, OnLoginComplete_fn onLoginComplete, OnLoggedOut_fn onLoggedOut, OnConnectionStatusChanged_fn onConnectionStatusChanged, OnTokenReceived_fn onTokenReceived, OnWebProxyCredentialsRequest_fn onWebProxyCredentialsRequest)
 {
-    return login(u, AUTH_PROVISION_TOKEN, provisionToken, NULL, host, onLoginComplete, onLoggedOut, onWebProxyCredentialsRequest);
+    return login(u, AUTH_PROVISION_TOKEN, provisionToken, NULL, host, onLoginComplete, onLoggedOut, onConnectionStatusChanged, onTokenReceived, onWebProxyCredentialsRequest);
 }
 
-/* With it set, logging out invalidates the token the user logged in with. */
+/* With it set, logging out invalidates the token the user logged in with and those it was issued. */
 EXPORT bool DalmevelUserInvalidateTokenOnLogoutNative(rec *user, int32_t invalidate)
 {
     rec_set_num(user, "invalidateToken", invalidate != 0);
@@ -478,6 +528,8 @@ EXPORT bool DalmevelUserLogoutNative(rec *user)
     rec_set_num(user, "loggedIn", 0);
     if (rec_num(user, "invalidateToken") && *rec_str(user, "token"))
         vec_push_str(&revoked, rec_str(user, "token"));
+    for (int i = 0; rec_num(user, "invalidateToken") && i < rec_vec(user, "tokens")->n; i++)
+        vec_push_str(&revoked, rec_vec(user, "tokens")->items[i]);
     EACH_LISTENER(h, user->base, "onLoggedOut") {
         OnLoggedOut_fn onLoggedOut = FN(h, OnLoggedOut_fn, "onLoggedOut");
         rec_own(h, "onLoggedOut")->ptr = NULL;

@@ -26,6 +26,7 @@ public class UserTests
         IRegisterContactEventListener, IRegisterRoomEventListener, IRegisterLicenseEventListener
     {
         public List<string> Events = new List<string>();
+        public List<(string Token, UserTokenType Type)> Tokens = new List<(string, UserTokenType)>();
         public object Result;
         public string Text;
         public int Count;
@@ -44,7 +45,7 @@ public class UserTests
         { Got("LoginComplete", r); Secure = secure; Capabilities = c; }
         public void OnLoggedOut(UserLogoutReason r) => Got("LoggedOut", r);
         public void OnConnectionStatusChanged(UserConnectionStatusChangedReason r) => Got("ConnectionStatusChanged", r);
-        public void OnTokenReceived(string token, UserTokenType type) => Got("TokenReceived", type, token);
+        public void OnTokenReceived(string token, UserTokenType type) { Tokens.Add((token, type)); Got("TokenReceived"); }
         public void OnWebProxyCredentialsRequest(string address) => Got("WebProxyCredentialsRequest", null, address);
         public void OnAuthTypes(UserGetAuthTypesResult r, List<UserAuthenticationInfo> kinds) { Got("AuthTypes", r); AuthTypes = kinds; }
         public void OnAuthTypesWebProxyCredentialsRequest(string address) => Got("AuthTypesWebProxyCredentialsRequest", null, address);
@@ -141,15 +142,21 @@ public class UserTests
     {
         using var user = NewUser();
         var heard = new Heard();
-        string id = "login-" + kind.ToLowerInvariant();
+        string id = "login-" + kind.ToLowerInvariant(), credential = id;
+        if (kind.EndsWith("Token") && kind != "TenantToken")
+        {
+            // An access or refresh token logs in the user it was issued to.
+            True(Login(NewUser(), id, heard));
+            credential = heard.Tokens[kind == "AccessToken" ? 0 : 1].Token;
+        }
 
-        Answered(LoginBy(user, kind, id, "secret", "", heard), heard, UserloginresultConnectionFailed);
+        Answered(LoginBy(user, kind, credential, "secret", "", heard), heard, UserloginresultConnectionFailed);
         Answered(LoginBy(user, kind, "", "secret", Host, heard), heard, noCredential);
         NotNull(heard.Capabilities);
-        Answered(LoginBy(user, kind, id, "", Host, heard), heard, noSecret);
+        Answered(LoginBy(user, kind, credential, "", Host, heard), heard, noSecret);
         Equal(noSecret == UserloginresultOK ? id : "", user.GetId());
 
-        Answered(LoginBy(user, kind, id, "secret", Host, heard), heard, UserloginresultOK);
+        Answered(LoginBy(user, kind, credential, "secret", Host, heard), heard, UserloginresultOK);
         Equal(id, user.GetId());
         True(heard.Capabilities.isGuestEnabled);
         Equal(kind != "Guest", heard.Capabilities.isPersonalRoomEnabled);
@@ -159,20 +166,26 @@ public class UserTests
     }
 
     [Fact]
-    public void LogoutReachesOnLoggedOutAndInvalidatesTheTokenWhenAsked()
+    public void LoginHearsTheConnectionAndTwoTokensThatLogInAgainUntilInvalidatedAtLogout()
     {
         using var user = NewUser();
         var heard = new Heard();
-        True(user.LoginWithAccessToken("tok-logout-kept", Host, 443, "", heard));
+        Answered(Login(user, "tom-token", heard), heard, UserloginresultOK);
+        Equal(new[] { "ConnectionStatusChanged", "TokenReceived", "TokenReceived", "LoginComplete" }, heard.Events);
+        Equal(new[] { UserTokenType.UsertokentypeAccessToken, UserTokenType.UsertokentypeRefreshToken }, heard.Tokens.Select(t => t.Type));
+        string access = heard.Tokens[0].Token;
+        NotEqual(access, heard.Tokens[1].Token);
         True(user.Logout());
-        Equal(new[] { "LoginComplete", "LoggedOut" }, heard.Events);
-        Equal(UserLogoutReason.UserlogoutreasonLoggedOut, heard.Result);
-        False(user.Logout());
+        Equal("LoggedOut", heard.Events.Last());
 
-        Answered(user.LoginWithAccessToken("tok-logout-kept", Host, 443, "", heard), heard, UserloginresultOK);
-        True(user.InvalidateTokenOnLogout(true));
-        True(user.Logout());
-        Answered(user.LoginWithAccessToken("tok-logout-kept", Host, 443, "", heard), heard, UserloginresultMiscAuthError);
+        using var again = NewUser();
+        Answered(again.LoginWithAccessToken(access + "-made-up", Host, 443, "", heard), heard, UserloginresultMiscAuthError);
+        Answered(again.LoginWithAccessToken(access, Host, 443, "", heard), heard, UserloginresultOK);
+        Equal("tom-token", again.GetId());
+        NotEqual(access, heard.Tokens.Last().Token);
+        True(again.InvalidateTokenOnLogout(true));
+        True(again.Logout());
+        Answered(user.LoginWithAccessToken(access, Host, 443, "", heard), heard, UserloginresultMiscAuthError);
     }
 
     [Fact]
