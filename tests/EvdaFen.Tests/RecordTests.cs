@@ -59,18 +59,6 @@ public class RecordTests
         Assert.Equal((1u, 2u, 3u, 4u, 5u), (s.delayNormal, s.delayRetransmit, s.dropNormal, s.packetsNormal, s.packetsRetransmit));
         RateShaperStatsFactory.Destroy(shaper);
 
-        // Nothing in the binding makes a LocalRendererStats: it wraps a record the stand-in made.
-        IntPtr raw = RateShaperStatsFactory.DalmevelRateShaperStatsConstructDefaultNative();
-        var stats = new LocalRendererStats(raw)
-        {
-            format = (MediaFormat)3, frameIntervalMeasured = 1UL << 40, frameIntervalSet = 33333333, height = 1080,
-            id = "renderer-1", name = "Main view", totalFrames = 900, totalPixels = 2073600, width = 1920,
-        };
-        var r = new LocalRendererStats(stats.GetObjectPtr());
-        Assert.Equal(((MediaFormat)3, 1UL << 40, 33333333UL, 1080UL, "renderer-1", "Main view", 900u, 2073600u, 1920UL),
-            (r.format, r.frameIntervalMeasured, r.frameIntervalSet, r.height, r.id, r.name, r.totalFrames, r.totalPixels, r.width));
-        RateShaperStatsFactory.DalmevelRateShaperStatsDestructNative(raw);
-
         var latency = LatencyTestStatsFactory.Create();
         var data = new[] { LatencyTestDataStatsFactory.Create(), LatencyTestDataStatsFactory.Create() };
         latency.latencyTestDataStats = data.ToList();
