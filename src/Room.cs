@@ -452,12 +452,12 @@ namespace EvdaFen
 
       /// <summary>
       /// The native call fills the object already behind stats. The ref parameter is then pointed
-      /// at a new RoomStats built from that same native pointer.
+      /// at a new RoomStats built from that same native pointer; a null stats stays null.
       /// </summary>
       public bool GetStats(ref RoomStats stats)
        {
          var rtnVal = DalmevelRoomGetStatsNative(objPtr, stats != null ? stats.GetObjectPtr() : IntPtr.Zero);
-         stats = new RoomStats(stats.GetObjectPtr());
+         stats = stats != null ? new RoomStats(stats.GetObjectPtr()) : null;
          return rtnVal;
        }
 

@@ -1724,7 +1724,7 @@ namespace EvdaFen
         public bool GetStats(ref UserStats stats)
         {
             bool result = User.DalmevelUserGetStatsNative(this.objPtr, (stats != null) ? stats.GetObjectPtr() : IntPtr.Zero);
-            stats = new UserStats(stats.GetObjectPtr());
+            stats = (stats != null) ? new UserStats(stats.GetObjectPtr()) : null;
             return result;
         }
 

@@ -185,6 +185,9 @@ public class RoomTests : Session
         var stats = new RoomStats(IntPtr.Zero);
         Assert.False(room.GetStats(ref stats));
         Assert.Equal(IntPtr.Zero, stats.GetObjectPtr());
+        RoomStats none = null;
+        Assert.False(room.GetStats(ref none));
+        Assert.Null(none);
     }
 
     [Fact]

@@ -147,6 +147,9 @@ public class UserTests : Session
         var stats = new UserStats(IntPtr.Zero);
         Assert.False(user.GetStats(ref stats));
         Assert.Equal(IntPtr.Zero, stats.GetObjectPtr());
+        UserStats none = null;
+        Assert.False(user.GetStats(ref none));
+        Assert.Null(none);
     }
 
     [Fact]
