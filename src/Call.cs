@@ -12,6 +12,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         [DllImport(importLib, EntryPoint = "DalmevelCallConstructCopyNative", CallingConvention = CallingConvention.Cdecl)]
         static extern IntPtr DalmevelCallConstructCopyNative(IntPtr other);
@@ -42,7 +43,8 @@ namespace EvdaFen
         {
             objPtr = DalmevelCallConstructCopyNative(other);
             // A weak GCHandle lets native code map back to this wrapper without keeping it alive.
-            DalmevelCallSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelCallSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
         ~Call()
@@ -64,6 +66,7 @@ namespace EvdaFen
                 {
                     // The user data is cleared while objPtr is still valid.
                     DalmevelCallSetUserDataNative(objPtr, IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelCallDestructNative(objPtr);
                 }
                 disposed = true;

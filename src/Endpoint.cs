@@ -12,6 +12,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         [DllImport(importLib, EntryPoint = "DalmevelEndpointConstructCopyNative", CallingConvention = CallingConvention.Cdecl)]
         static extern IntPtr DalmevelEndpointConstructCopyNative(IntPtr other);
@@ -42,7 +43,8 @@ namespace EvdaFen
         {
             objPtr = DalmevelEndpointConstructCopyNative(other);
             // A weak GCHandle lets native code map back to this wrapper without keeping it alive.
-            DalmevelEndpointSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelEndpointSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
         ~Endpoint()
@@ -64,6 +66,7 @@ namespace EvdaFen
                 {
                     // The user data is cleared while objPtr is still valid.
                     DalmevelEndpointSetUserDataNative(objPtr, IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelEndpointDestructNative(objPtr);
                 }
                 disposed = true;

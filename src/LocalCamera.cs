@@ -210,6 +210,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         /// <summary>
         /// Returns the raw native pointer without transferring ownership. It is valid only until
@@ -230,7 +231,8 @@ namespace EvdaFen
             // Stores a weak GCHandle to this wrapper as the native user data, so native code can
             // map back to the wrapper. Being weak, the handle does not keep the wrapper alive, so
             // the finalizer can still run.
-            DalmevelLocalCameraSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelLocalCameraSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
 
@@ -262,6 +264,7 @@ namespace EvdaFen
                     // pointer can no longer be passed to any native call, so this step cannot move
                     // below the destruct call.
                     DalmevelLocalCameraSetUserDataNative(objPtr, System.IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelLocalCameraDestructNative(objPtr);
                 }
                 disposed = true;

@@ -12,6 +12,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         [DllImport(importLib, EntryPoint = "DalmevelLocalMicrophoneConstructCopyNative", CallingConvention = CallingConvention.Cdecl)]
         static extern IntPtr DalmevelLocalMicrophoneConstructCopyNative(IntPtr other);
@@ -42,7 +43,8 @@ namespace EvdaFen
         {
             objPtr = DalmevelLocalMicrophoneConstructCopyNative(other);
             // A weak GCHandle lets native code map back to this wrapper without keeping it alive.
-            DalmevelLocalMicrophoneSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelLocalMicrophoneSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
         ~LocalMicrophone()
@@ -64,6 +66,7 @@ namespace EvdaFen
                 {
                     // The user data is cleared while objPtr is still valid.
                     DalmevelLocalMicrophoneSetUserDataNative(objPtr, IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelLocalMicrophoneDestructNative(objPtr);
                 }
                 disposed = true;

@@ -12,6 +12,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         [DllImport(importLib, EntryPoint = "DalmevelLocalMonitorConstructCopyNative", CallingConvention = CallingConvention.Cdecl)]
         static extern IntPtr DalmevelLocalMonitorConstructCopyNative(IntPtr other);
@@ -42,7 +43,8 @@ namespace EvdaFen
         {
             objPtr = DalmevelLocalMonitorConstructCopyNative(other);
             // A weak GCHandle lets native code map back to this wrapper without keeping it alive.
-            DalmevelLocalMonitorSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelLocalMonitorSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
         ~LocalMonitor()
@@ -64,6 +66,7 @@ namespace EvdaFen
                 {
                     // The user data is cleared while objPtr is still valid.
                     DalmevelLocalMonitorSetUserDataNative(objPtr, IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelLocalMonitorDestructNative(objPtr);
                 }
                 disposed = true;

@@ -12,6 +12,7 @@ namespace EvdaFen
         const string importLib = "libEvdaFen";
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         [DllImport(importLib, EntryPoint = "DalmevelLocalRendererConstructCopyNative", CallingConvention = CallingConvention.Cdecl)]
         static extern IntPtr DalmevelLocalRendererConstructCopyNative(IntPtr other);
@@ -42,7 +43,8 @@ namespace EvdaFen
         {
             objPtr = DalmevelLocalRendererConstructCopyNative(other);
             // A weak GCHandle lets native code map back to this wrapper without keeping it alive.
-            DalmevelLocalRendererSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            DalmevelLocalRendererSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
         }
 
         ~LocalRenderer()
@@ -64,6 +66,7 @@ namespace EvdaFen
                 {
                     // The user data is cleared while objPtr is still valid.
                     DalmevelLocalRendererSetUserDataNative(objPtr, IntPtr.Zero);
+                    userDataHandle.Free();
                     DalmevelLocalRendererDestructNative(objPtr);
                 }
                 disposed = true;

@@ -7,6 +7,7 @@ public class RemoteWindowShare : IDisposable {
     private bool disposed = false;
     const string importLib = "libEvdaFen";
     private IntPtr objPtr;
+    private GCHandle userDataHandle;
 
     public IntPtr GetObjectPtr() {
         return objPtr;
@@ -52,7 +53,8 @@ public class RemoteWindowShare : IDisposable {
         objPtr = DalmevelRemoteWindowShareConstructCopyNative(other);
         // Stores a weak handle to this wrapper as the native user data, so the native object can
         // be mapped back to its wrapper without keeping the wrapper alive.
-        DalmevelRemoteWindowShareSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+        userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+        DalmevelRemoteWindowShareSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
     }
 
     ~RemoteWindowShare() {
@@ -73,6 +75,7 @@ public class RemoteWindowShare : IDisposable {
                 // Clears the user data before destructing, so the native object no longer points
                 // at this wrapper.
                 DalmevelRemoteWindowShareSetUserDataNative(objPtr, IntPtr.Zero);
+                userDataHandle.Free();
                 DalmevelRemoteWindowShareDestructNative(objPtr);
             }
             this.disposed = true;

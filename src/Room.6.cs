@@ -7,6 +7,7 @@ namespace EvdaFen
     {
         bool disposed = false;
         IntPtr objPtr;
+        GCHandle userDataHandle;
 
         /// <summary>
         /// Listener objects passed to the request and Register... methods. Methods that share an

@@ -17,7 +17,8 @@ namespace EvdaFen
       // A weak GCHandle to this wrapper is stored as native user data. Lookups that start from a
       // native pointer can then return this same managed object instead of building a second
       // wrapper. Because the handle is weak, the native side does not keep the wrapper alive.
-      DalmevelRoomSetUserDataNative(objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+      userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+      DalmevelRoomSetUserDataNative(objPtr, GCHandle.ToIntPtr(userDataHandle));
     }
 
     /// <summary>
@@ -48,6 +49,7 @@ namespace EvdaFen
           // User data is cleared before the native object is destroyed. A lookup made during or
           // after teardown then finds zero and cannot reach this wrapper through the old handle.
           DalmevelRoomSetUserDataNative(objPtr, IntPtr.Zero);
+          userDataHandle.Free();
           DalmevelRoomDestructNative(objPtr);
         }
         // This is set even when objPtr was already zero, so a wrapper that never held a native

@@ -790,6 +790,7 @@ namespace EvdaFen
         private bool disposed;
         private const string importLib = "libEvdaFen";
         private IntPtr objPtr;
+        private GCHandle userDataHandle;
         /// <summary>
         /// Each delegate handed to native code is kept in a field so the GC cannot collect it while
         /// native code still holds its function pointer. A collected delegate would leave native
@@ -1328,7 +1329,8 @@ namespace EvdaFen
             // alive. Once the wrapper is collected, the handle's Target returns null. Every
             // callback casts that Target back to User, so the wrapper must outlive any request
             // that can call back into it.
-            User.DalmevelUserSetUserDataNative(this.objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            this.userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            User.DalmevelUserSetUserDataNative(this.objPtr, GCHandle.ToIntPtr(this.userDataHandle));
         }
 
         public User(IntPtr other)
@@ -1338,7 +1340,8 @@ namespace EvdaFen
             // use this path for native users that have no wrapper, so the result starts with every
             // listener field null.
             this.objPtr = User.DalmevelUserConstructCopyNative(other);
-            User.DalmevelUserSetUserDataNative(this.objPtr, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
+            this.userDataHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            User.DalmevelUserSetUserDataNative(this.objPtr, GCHandle.ToIntPtr(this.userDataHandle));
         }
 
         /// <summary>
@@ -1373,6 +1376,7 @@ namespace EvdaFen
                     // callback that looks up this native user finds zero and builds a separate
                     // copy-constructed wrapper instead of resolving to this instance.
                     User.DalmevelUserSetUserDataNative(this.objPtr, IntPtr.Zero);
+                    this.userDataHandle.Free();
                     User.DalmevelUserDestructNative(this.objPtr);
                 }
                 this.disposed = true;
