@@ -544,8 +544,10 @@ namespace EvdaFen
          // _userIds_i equals the number of slots written, which is the list count once the loop
          // ends.
          DalmevelRoomInviteNSetuserIdsArrayNative(_userIdsTemp, _userIdsPtrPtr, _userIds_i);
-         // The pointer table is released right after it is handed to the vector and before the
-         // invite call runs. Only the vector is passed on to native code.
+         // The id strings and then the pointer table are released right after they are handed to
+         // the vector and before the invite call runs. Only the vector is passed on to native code.
+         for(int i = 0; i < _userIds_i; i++)
+           Marshal.FreeHGlobal(Marshal.ReadIntPtr(_userIdsPtrPtr + i * Marshal.SizeOf(_userIdsPtrPtr)));
          Marshal.FreeHGlobal(_userIdsPtrPtr);
          
          var rtnVal = DalmevelRoomInviteNNative(objPtr, _userIdsTemp, _messageStr, _mOnInviteResult);

@@ -1433,6 +1433,8 @@ namespace EvdaFen
                 num3++;
             }
             User.DalmevelUserAdvancedSearchRoomsSetfieldValuesArrayNative(val3, val6, num3);
+            for (int i = 0; i < num3; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val6 + i * Marshal.SizeOf<IntPtr>()));
             Marshal.FreeHGlobal(val6);
             // Results come back through OnRoomSearchResultsDelegate to _mIAdvancedSearchRooms. A
             // later search of any kind replaces that listener before these results arrive.
@@ -1473,6 +1475,8 @@ namespace EvdaFen
                 num2++;
             }
             User.DalmevelUserAdvancedSearchUsersSetfieldValuesArrayNative(val2, val4, num2);
+            for (int i = 0; i < num2; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val4 + i * Marshal.SizeOf<IntPtr>()));
             Marshal.FreeHGlobal(val4);
             bool result = User.DalmevelUserAdvancedSearchUsersNative(this.objPtr, val, val2, ptr, index, pageSize, this._mOnUserSearchResults);
             Marshal.FreeHGlobal(ptr);
@@ -1636,6 +1640,8 @@ namespace EvdaFen
                 num++;
             }
             User.DalmevelUserGetConversationRoomSetuserIdsArrayNative(val, val2, num);
+            for (int i = 0; i < num; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val2 + i * Marshal.SizeOf<IntPtr>()));
             Marshal.FreeHGlobal(val2);
             bool result = User.DalmevelUserGetConversationRoomNative(this.objPtr, val, ptr, this._mOnRoomCreated);
             Marshal.FreeHGlobal(ptr);
