@@ -62,7 +62,7 @@ VECTOR(DalmevelRoomVectorDalmevelLocalSpeakerAllocateNative, DalmevelRoomVectorD
 VECTOR(DalmevelRoomVectorDalmevelLocalWindowShareAllocateNative, DalmevelRoomVectorDalmevelLocalWindowShareDeallocateNative)
 VECTOR(DalmevelRoomVectorLmiStringAllocateNative, DalmevelRoomVectorLmiStringDeallocateNative)
 
-/* C# enum values used below (Room.5.cs). */
+/* C# enum values used below (Room.DelegatesAndEnums.cs). */
 enum { ENTER_OK = 0, ENTER_CANCELLED = 1, ENTER_INVALID_PASSWORD = 3, ENTER_UNKNOWN_ROOM = 4, ENTER_NOT_MEMBER = 6 };
 enum { EXIT_LEFT = 0, EXIT_BOOTED = 6 };
 enum { MEDIA_DISABLED = 0, MEDIA_FAIL_ROOM_DISABLED = 8, MEDIA_FAIL_INVALID_ROOM = 11 };

@@ -8,8 +8,8 @@ namespace EvdaFen
     {
         /// <summary>
         /// The rest of RoomProperties: its own native pointer, the public fields that
-        /// GetObjectPtr and the constructor in Room.4.cs copy to and from the native object, and
-        /// the native getters and setters those two methods call.
+        /// GetObjectPtr and the constructor in Room.PropertiesAndListeners.cs copy to and from
+        /// the native object, and the native getters and setters those two methods call.
         /// </summary>
         public partial class RoomProperties
         {
