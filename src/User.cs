@@ -150,15 +150,15 @@ namespace EvdaFen
             {
                 // Null fields are sent as empty strings. The three UTF-8 buffers only need to live
                 // across the Set calls and are freed before the pointer is returned.
-                IntPtr ptr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.result ?? string.Empty);
-                IntPtr ptr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.sourceIp ?? string.Empty);
-                IntPtr ptr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.timestamp ?? string.Empty);
-                User.UserLoginInfo.DalmevelUserLoginInfoSetresultNative(this.objPtr, ptr);
-                User.UserLoginInfo.DalmevelUserLoginInfoSetsourceIpNative(this.objPtr, ptr2);
-                User.UserLoginInfo.DalmevelUserLoginInfoSettimestampNative(this.objPtr, ptr3);
-                Marshal.FreeHGlobal(ptr3);
-                Marshal.FreeHGlobal(ptr2);
-                Marshal.FreeHGlobal(ptr);
+                IntPtr nativeResult = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.result ?? string.Empty);
+                IntPtr nativeSourceIp = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.sourceIp ?? string.Empty);
+                IntPtr nativeTimestamp = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.timestamp ?? string.Empty);
+                User.UserLoginInfo.DalmevelUserLoginInfoSetresultNative(this.objPtr, nativeResult);
+                User.UserLoginInfo.DalmevelUserLoginInfoSetsourceIpNative(this.objPtr, nativeSourceIp);
+                User.UserLoginInfo.DalmevelUserLoginInfoSettimestampNative(this.objPtr, nativeTimestamp);
+                Marshal.FreeHGlobal(nativeTimestamp);
+                Marshal.FreeHGlobal(nativeSourceIp);
+                Marshal.FreeHGlobal(nativeResult);
                 return this.objPtr;
             }
 
@@ -420,31 +420,31 @@ namespace EvdaFen
                 // endpointBehavior must be non-null or Count throws. For three login attempts in a
                 // 64-bit process this allocates 3 * 8 = 24 bytes, with entries at offsets 0, 8 and
                 // 16. An empty list allocates zero bytes and passes a size of 0.
-                IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * this.LoginAttemptInfo.Count);
-                int num = 0;
-                IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.WSGMicroserviceAddress ?? string.Empty);
-                IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.changePasswordUrl ?? string.Empty);
-                IntPtr intPtr4 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * this.endpointBehavior.Count);
-                int num2 = 0;
-                IntPtr intPtr5 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.loginBannerData ?? string.Empty);
-                IntPtr intPtr6 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.welcomeBannerData ?? string.Empty);
-                foreach (User.UserLoginInfo current in this.LoginAttemptInfo)
+                IntPtr loginAttemptInfoArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * this.LoginAttemptInfo.Count);
+                int loginAttemptInfoCount = 0;
+                IntPtr nativeWSGMicroserviceAddress = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.WSGMicroserviceAddress ?? string.Empty);
+                IntPtr nativeChangePasswordUrl = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.changePasswordUrl ?? string.Empty);
+                IntPtr endpointBehaviorArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * this.endpointBehavior.Count);
+                int endpointBehaviorCount = 0;
+                IntPtr nativeLoginBannerData = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.loginBannerData ?? string.Empty);
+                IntPtr nativeWelcomeBannerData = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(this.welcomeBannerData ?? string.Empty);
+                foreach (User.UserLoginInfo loginAttemptInfo in this.LoginAttemptInfo)
                 {
                     // Calling GetObjectPtr on each element first writes that element's own managed
                     // fields into its native object, so the table always points at up-to-date
                     // objects.
-                    Marshal.WriteIntPtr(intPtr + num * Marshal.SizeOf<IntPtr>(), current.GetObjectPtr());
-                    num++;
+                    Marshal.WriteIntPtr(loginAttemptInfoArray + loginAttemptInfoCount * Marshal.SizeOf<IntPtr>(), loginAttemptInfo.GetObjectPtr());
+                    loginAttemptInfoCount++;
                 }
-                foreach (Property current2 in this.endpointBehavior)
+                foreach (Property behavior in this.endpointBehavior)
                 {
-                    Marshal.WriteIntPtr(intPtr4 + num2 * Marshal.SizeOf<IntPtr>(), current2.GetObjectPtr());
-                    num2++;
+                    Marshal.WriteIntPtr(endpointBehaviorArray + endpointBehaviorCount * Marshal.SizeOf<IntPtr>(), behavior.GetObjectPtr());
+                    endpointBehaviorCount++;
                 }
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetLoginAttemptInfoNative(this.objPtr, intPtr, num);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetWSGMicroserviceAddressNative(this.objPtr, intPtr2);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetchangePasswordUrlNative(this.objPtr, intPtr3);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetendpointBehaviorNative(this.objPtr, intPtr4, num2);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetLoginAttemptInfoNative(this.objPtr, loginAttemptInfoArray, loginAttemptInfoCount);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetWSGMicroserviceAddressNative(this.objPtr, nativeWSGMicroserviceAddress);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetchangePasswordUrlNative(this.objPtr, nativeChangePasswordUrl);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetendpointBehaviorNative(this.objPtr, endpointBehaviorArray, endpointBehaviorCount);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisClientSideRoomModerationEnabledNative(this.objPtr, this.isClientSideRoomModerationEnabled);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisCreatePublicRoomEnabledNative(this.objPtr, this.isCreatePublicRoomEnabled);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisGuestEnabledNative(this.objPtr, this.isGuestEnabled);
@@ -460,54 +460,49 @@ namespace EvdaFen
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisTytoCareEnabledNative(this.objPtr, this.isTytoCareEnabled);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisWSGMicroserviceEnabledNative(this.objPtr, this.isWSGMicroserviceEnabled);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetisWelcomeBannerEnabledNative(this.objPtr, this.isWelcomeBannerEnabled);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetloginBannerDataNative(this.objPtr, intPtr5);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetloginBannerDataNative(this.objPtr, nativeLoginBannerData);
                 // Pin lengths are copied as-is, with no range or ordering check between minimum
                 // and maximum.
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetmaximumRoomPinLengthNative(this.objPtr, this.maximumRoomPinLength);
                 User.TenantCapabilities.DalmevelTenantCapabilitiesSetminimumRoomPinLengthNative(this.objPtr, this.minimumRoomPinLength);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesSetwelcomeBannerDataNative(this.objPtr, intPtr6);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesSetwelcomeBannerDataNative(this.objPtr, nativeWelcomeBannerData);
                 // Every temporary buffer, pointer tables and UTF-8 strings alike, stays allocated
                 // until all Set calls have run. They are then freed in reverse order of
                 // allocation.
-                Marshal.FreeHGlobal(intPtr6);
-                Marshal.FreeHGlobal(intPtr5);
-                Marshal.FreeHGlobal(intPtr4);
-                Marshal.FreeHGlobal(intPtr3);
-                Marshal.FreeHGlobal(intPtr2);
-                Marshal.FreeHGlobal(intPtr);
+                Marshal.FreeHGlobal(nativeWelcomeBannerData);
+                Marshal.FreeHGlobal(nativeLoginBannerData);
+                Marshal.FreeHGlobal(endpointBehaviorArray);
+                Marshal.FreeHGlobal(nativeChangePasswordUrl);
+                Marshal.FreeHGlobal(nativeWSGMicroserviceAddress);
+                Marshal.FreeHGlobal(loginAttemptInfoArray);
                 return this.objPtr;
             }
 
             public TenantCapabilities(IntPtr obj)
             {
                 this.objPtr = obj;
-                List<User.UserLoginInfo> list = new List<User.UserLoginInfo>();
-                int num = 0;
+                List<User.UserLoginInfo> loginAttemptInfoList = new List<User.UserLoginInfo>();
+                int loginAttemptInfoCount = 0;
                 // The first call yields the native list; the Array call flattens it into a block
-                // of pointers and writes the element count into num. Element i is read at i times
-                // the pointer size, so with 8-byte pointers element 2 sits at offset 16.
-                IntPtr intPtr = User.TenantCapabilities.DalmevelTenantCapabilitiesGetLoginAttemptInfoArrayNative(User.TenantCapabilities.DalmevelTenantCapabilitiesGetLoginAttemptInfoNative(this.objPtr), ref num);
-                for (int i = 0; i < num; i++)
+                // of pointers and writes the element count into loginAttemptInfoCount. Element i
+                // is read at i times the pointer size, so with 8-byte pointers element 2 sits at
+                // offset 16.
+                IntPtr loginAttemptInfoArray = User.TenantCapabilities.DalmevelTenantCapabilitiesGetLoginAttemptInfoArrayNative(User.TenantCapabilities.DalmevelTenantCapabilitiesGetLoginAttemptInfoNative(this.objPtr), ref loginAttemptInfoCount);
+                for (int i = 0; i < loginAttemptInfoCount; i++)
                 {
-                    IntPtr intPtr2 = new IntPtr();
-                    intPtr2 = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                    User.UserLoginInfo item = new User.UserLoginInfo(intPtr2);
-                    list.Add(item);
+                    loginAttemptInfoList.Add(new User.UserLoginInfo(Marshal.ReadIntPtr(loginAttemptInfoArray + i * Marshal.SizeOf<IntPtr>(loginAttemptInfoArray))));
                 }
-                List<Property> list2 = new List<Property>();
-                int num2 = 0;
-                IntPtr intPtr3 = User.TenantCapabilities.DalmevelTenantCapabilitiesGetendpointBehaviorArrayNative(User.TenantCapabilities.DalmevelTenantCapabilitiesGetendpointBehaviorNative(this.objPtr), ref num2);
-                for (int j = 0; j < num2; j++)
+                List<Property> endpointBehaviorList = new List<Property>();
+                int endpointBehaviorCount = 0;
+                IntPtr endpointBehaviorArray = User.TenantCapabilities.DalmevelTenantCapabilitiesGetendpointBehaviorArrayNative(User.TenantCapabilities.DalmevelTenantCapabilitiesGetendpointBehaviorNative(this.objPtr), ref endpointBehaviorCount);
+                for (int j = 0; j < endpointBehaviorCount; j++)
                 {
-                    IntPtr intPtr4 = new IntPtr();
-                    intPtr4 = Marshal.ReadIntPtr(intPtr3 + j * Marshal.SizeOf<IntPtr>(intPtr3));
-                    Property item2 = new Property(intPtr4);
-                    list2.Add(item2);
+                    endpointBehaviorList.Add(new Property(Marshal.ReadIntPtr(endpointBehaviorArray + j * Marshal.SizeOf<IntPtr>(endpointBehaviorArray))));
                 }
-                this.LoginAttemptInfo = list;
+                this.LoginAttemptInfo = loginAttemptInfoList;
                 this.WSGMicroserviceAddress = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(User.TenantCapabilities.DalmevelTenantCapabilitiesGetWSGMicroserviceAddressNative(this.objPtr));
                 this.changePasswordUrl = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(User.TenantCapabilities.DalmevelTenantCapabilitiesGetchangePasswordUrlNative(this.objPtr));
-                this.endpointBehavior = list2;
+                this.endpointBehavior = endpointBehaviorList;
                 this.isClientSideRoomModerationEnabled = User.TenantCapabilities.DalmevelTenantCapabilitiesGetisClientSideRoomModerationEnabledNative(this.objPtr);
                 this.isCreatePublicRoomEnabled = User.TenantCapabilities.DalmevelTenantCapabilitiesGetisCreatePublicRoomEnabledNative(this.objPtr);
                 this.isGuestEnabled = User.TenantCapabilities.DalmevelTenantCapabilitiesGetisGuestEnabledNative(this.objPtr);
@@ -530,8 +525,8 @@ namespace EvdaFen
                 // Both native arrays are released only at the very end, after every other field
                 // has been read. The wrappers in the two lists were built from their elements
                 // before this point.
-                User.TenantCapabilities.DalmevelTenantCapabilitiesFreeendpointBehaviorArrayNative(intPtr3, num2);
-                User.TenantCapabilities.DalmevelTenantCapabilitiesFreeLoginAttemptInfoArrayNative(intPtr, num);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesFreeendpointBehaviorArrayNative(endpointBehaviorArray, endpointBehaviorCount);
+                User.TenantCapabilities.DalmevelTenantCapabilitiesFreeLoginAttemptInfoArrayNative(loginAttemptInfoArray, loginAttemptInfoCount);
             }
         }
 
