@@ -1380,9 +1380,9 @@ namespace EvdaFen
 
         public bool AddRosterContact(string userId)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            bool result = User.DalmevelUserAddRosterContactNative(this.objPtr, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            bool result = User.DalmevelUserAddRosterContactNative(this.objPtr, nativeUserId);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
@@ -1396,48 +1396,48 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr val = User.DalmevelUserVectorDalmevelRoomSearchFieldAllocateNative();
-            IntPtr val2 = User.DalmevelUserVectorDalmevelRoomSearchFieldRelationAllocateNative();
-            IntPtr val3 = User.DalmevelUserVectorLmiStringAllocateNative();
-            IntPtr ptr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchToken ?? string.Empty);
-            IntPtr val4 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldSet.Count);
-            int num = 0;
-            foreach (User.RoomSearchField current in fieldSet)
+            IntPtr fieldSetVector = User.DalmevelUserVectorDalmevelRoomSearchFieldAllocateNative();
+            IntPtr fieldRelationsVector = User.DalmevelUserVectorDalmevelRoomSearchFieldRelationAllocateNative();
+            IntPtr fieldValuesVector = User.DalmevelUserVectorLmiStringAllocateNative();
+            IntPtr nativeSearchToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchToken ?? string.Empty);
+            IntPtr fieldSetArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldSet.Count);
+            int fieldSetCount = 0;
+            foreach (User.RoomSearchField field in fieldSet)
             {
                 // Each field is stored as a 32-bit integer at a 4-byte stride. For example,
                 // fieldSet [Name, Owner] writes 5 at offset 0 and 0 at offset 4.
-                Marshal.WriteInt32(val4 + num * Marshal.SizeOf<int>(), (int)current);
-                num++;
+                Marshal.WriteInt32(fieldSetArray + fieldSetCount * Marshal.SizeOf<int>(), (int)field);
+                fieldSetCount++;
             }
-            User.DalmevelUserAdvancedSearchRoomsSetfieldSetArrayNative(val, val4, num);
-            Marshal.FreeHGlobal(val4);
-            IntPtr val5 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldRelations.Count);
-            int num2 = 0;
-            foreach (User.RoomSearchFieldRelation current2 in fieldRelations)
+            User.DalmevelUserAdvancedSearchRoomsSetfieldSetArrayNative(fieldSetVector, fieldSetArray, fieldSetCount);
+            Marshal.FreeHGlobal(fieldSetArray);
+            IntPtr fieldRelationsArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldRelations.Count);
+            int fieldRelationsCount = 0;
+            foreach (User.RoomSearchFieldRelation relation in fieldRelations)
             {
-                Marshal.WriteInt32(val5 + num2 * Marshal.SizeOf<int>(), (int)current2);
-                num2++;
+                Marshal.WriteInt32(fieldRelationsArray + fieldRelationsCount * Marshal.SizeOf<int>(), (int)relation);
+                fieldRelationsCount++;
             }
-            User.DalmevelUserAdvancedSearchRoomsSetfieldRelationsArrayNative(val2, val5, num2);
-            Marshal.FreeHGlobal(val5);
-            IntPtr val6 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldValues.Count);
-            int num3 = 0;
-            foreach (string current3 in fieldValues)
+            User.DalmevelUserAdvancedSearchRoomsSetfieldRelationsArrayNative(fieldRelationsVector, fieldRelationsArray, fieldRelationsCount);
+            Marshal.FreeHGlobal(fieldRelationsArray);
+            IntPtr fieldValuesArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldValues.Count);
+            int fieldValuesCount = 0;
+            foreach (string fieldValue in fieldValues)
             {
-                Marshal.WriteIntPtr(val6 + num3 * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(current3 ?? string.Empty));
-                num3++;
+                Marshal.WriteIntPtr(fieldValuesArray + fieldValuesCount * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(fieldValue ?? string.Empty));
+                fieldValuesCount++;
             }
-            User.DalmevelUserAdvancedSearchRoomsSetfieldValuesArrayNative(val3, val6, num3);
-            for (int i = 0; i < num3; i++)
-                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val6 + i * Marshal.SizeOf<IntPtr>()));
-            Marshal.FreeHGlobal(val6);
+            User.DalmevelUserAdvancedSearchRoomsSetfieldValuesArrayNative(fieldValuesVector, fieldValuesArray, fieldValuesCount);
+            for (int i = 0; i < fieldValuesCount; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(fieldValuesArray + i * Marshal.SizeOf<IntPtr>()));
+            Marshal.FreeHGlobal(fieldValuesArray);
             // Results come back through OnRoomSearchResultsDelegate to _mIAdvancedSearchRooms. A
             // later search of any kind replaces that listener before these results arrive.
-            bool result = User.DalmevelUserAdvancedSearchRoomsNative(this.objPtr, val, val2, val3, ptr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(ptr);
-            User.DalmevelUserVectorLmiStringDeallocateNative(val3);
-            User.DalmevelUserVectorDalmevelRoomSearchFieldRelationDeallocateNative(val2);
-            User.DalmevelUserVectorDalmevelRoomSearchFieldDeallocateNative(val);
+            bool result = User.DalmevelUserAdvancedSearchRoomsNative(this.objPtr, fieldSetVector, fieldRelationsVector, fieldValuesVector, nativeSearchToken, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchToken);
+            User.DalmevelUserVectorLmiStringDeallocateNative(fieldValuesVector);
+            User.DalmevelUserVectorDalmevelRoomSearchFieldRelationDeallocateNative(fieldRelationsVector);
+            User.DalmevelUserVectorDalmevelRoomSearchFieldDeallocateNative(fieldSetVector);
             return result;
         }
 
@@ -1450,49 +1450,49 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchUsers = _iIAdvancedSearchUsers;
             this._mOnUserSearchResults = new User.OnUserSearchResults(User.OnUserSearchResultsDelegate);
-            IntPtr val = User.DalmevelUserVectorDalmevelUserSearchFieldAllocateNative();
-            IntPtr val2 = User.DalmevelUserVectorLmiStringAllocateNative();
-            IntPtr ptr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchToken ?? string.Empty);
-            IntPtr val3 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldSet.Count);
-            int num = 0;
-            foreach (User.UserSearchField current in fieldSet)
+            IntPtr fieldSetVector = User.DalmevelUserVectorDalmevelUserSearchFieldAllocateNative();
+            IntPtr fieldValuesVector = User.DalmevelUserVectorLmiStringAllocateNative();
+            IntPtr nativeSearchToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchToken ?? string.Empty);
+            IntPtr fieldSetArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldSet.Count);
+            int fieldSetCount = 0;
+            foreach (User.UserSearchField field in fieldSet)
             {
-                Marshal.WriteInt32(val3 + num * Marshal.SizeOf<int>(), (int)current);
-                num++;
+                Marshal.WriteInt32(fieldSetArray + fieldSetCount * Marshal.SizeOf<int>(), (int)field);
+                fieldSetCount++;
             }
-            User.DalmevelUserAdvancedSearchUsersSetfieldSetArrayNative(val, val3, num);
-            Marshal.FreeHGlobal(val3);
-            IntPtr val4 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldValues.Count);
-            int num2 = 0;
-            foreach (string current2 in fieldValues)
+            User.DalmevelUserAdvancedSearchUsersSetfieldSetArrayNative(fieldSetVector, fieldSetArray, fieldSetCount);
+            Marshal.FreeHGlobal(fieldSetArray);
+            IntPtr fieldValuesArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * fieldValues.Count);
+            int fieldValuesCount = 0;
+            foreach (string fieldValue in fieldValues)
             {
-                Marshal.WriteIntPtr(val4 + num2 * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(current2 ?? string.Empty));
-                num2++;
+                Marshal.WriteIntPtr(fieldValuesArray + fieldValuesCount * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(fieldValue ?? string.Empty));
+                fieldValuesCount++;
             }
-            User.DalmevelUserAdvancedSearchUsersSetfieldValuesArrayNative(val2, val4, num2);
-            for (int i = 0; i < num2; i++)
-                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val4 + i * Marshal.SizeOf<IntPtr>()));
-            Marshal.FreeHGlobal(val4);
-            bool result = User.DalmevelUserAdvancedSearchUsersNative(this.objPtr, val, val2, ptr, index, pageSize, this._mOnUserSearchResults);
-            Marshal.FreeHGlobal(ptr);
-            User.DalmevelUserVectorLmiStringDeallocateNative(val2);
-            User.DalmevelUserVectorDalmevelUserSearchFieldDeallocateNative(val);
+            User.DalmevelUserAdvancedSearchUsersSetfieldValuesArrayNative(fieldValuesVector, fieldValuesArray, fieldValuesCount);
+            for (int i = 0; i < fieldValuesCount; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(fieldValuesArray + i * Marshal.SizeOf<IntPtr>()));
+            Marshal.FreeHGlobal(fieldValuesArray);
+            bool result = User.DalmevelUserAdvancedSearchUsersNative(this.objPtr, fieldSetVector, fieldValuesVector, nativeSearchToken, index, pageSize, this._mOnUserSearchResults);
+            Marshal.FreeHGlobal(nativeSearchToken);
+            User.DalmevelUserVectorLmiStringDeallocateNative(fieldValuesVector);
+            User.DalmevelUserVectorDalmevelUserSearchFieldDeallocateNative(fieldSetVector);
             return result;
         }
 
         public bool AllowSubscriber(string userId)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            bool result = User.DalmevelUserAllowSubscriberNative(this.objPtr, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            bool result = User.DalmevelUserAllowSubscriberNative(this.objPtr, nativeUserId);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
         public bool BlockSubscriber(string userId)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            bool result = User.DalmevelUserBlockSubscriberNative(this.objPtr, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            bool result = User.DalmevelUserBlockSubscriberNative(this.objPtr, nativeUserId);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
@@ -1504,11 +1504,11 @@ namespace EvdaFen
         {
             this._mICreateCall = _iICreateCall;
             this._mOnCallCreated = new User.OnCallCreated(User.OnCallCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateCallNative(this.objPtr, intPtr, intPtr2, this._mOnCallCreated);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateCallNative(this.objPtr, nativeUserId, nativeCreateToken, this._mOnCallCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
@@ -1521,11 +1521,11 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(id ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateRoomFromIdNative(this.objPtr, intPtr, intPtr2, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(id ?? string.Empty);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateRoomFromIdNative(this.objPtr, nativeId, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            Marshal.FreeHGlobal(nativeId);
             return result;
         }
 
@@ -1533,11 +1533,11 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(roomKey ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateRoomFromKeyNative(this.objPtr, intPtr, intPtr2, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeRoomKey = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(roomKey ?? string.Empty);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateRoomFromKeyNative(this.objPtr, nativeRoomKey, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            Marshal.FreeHGlobal(nativeRoomKey);
             return result;
         }
 
@@ -1545,11 +1545,11 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(id ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateRoomWithIdNative(this.objPtr, intPtr, intPtr2, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(id ?? string.Empty);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateRoomWithIdNative(this.objPtr, nativeId, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            Marshal.FreeHGlobal(nativeId);
             return result;
         }
 
@@ -1560,9 +1560,9 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateScheduledRoomNative(this.objPtr, (schedule != null) ? schedule.GetObjectPtr() : IntPtr.Zero, intPtr, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateScheduledRoomNative(this.objPtr, (schedule != null) ? schedule.GetObjectPtr() : IntPtr.Zero, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
             return result;
         }
 
@@ -1570,9 +1570,9 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateTestCallRoomNative(this.objPtr, intPtr, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateTestCallRoomNative(this.objPtr, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
             return result;
         }
 
@@ -1580,13 +1580,13 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(description ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            bool result = User.DalmevelUserCreateTopicRoomNative(this.objPtr, intPtr, intPtr2, intPtr3, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeName = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
+            IntPtr nativeDescription = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(description ?? string.Empty);
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            bool result = User.DalmevelUserCreateTopicRoomNative(this.objPtr, nativeName, nativeDescription, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            Marshal.FreeHGlobal(nativeDescription);
+            Marshal.FreeHGlobal(nativeName);
             return result;
         }
 
@@ -1599,11 +1599,11 @@ namespace EvdaFen
             this._mIGetAuthTypes = _iIGetAuthTypes;
             this._mOnAuthTypes = new User.OnAuthTypes(User.OnAuthTypesDelegate);
             this._mOnAuthTypesWebProxyCredentialsRequest = new User.OnAuthTypesWebProxyCredentialsRequest(User.OnAuthTypesWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserGetAuthTypesNative(this.objPtr, intPtr, port, intPtr2, this._mOnAuthTypes, this._mOnAuthTypesWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserGetAuthTypesNative(this.objPtr, nativeHost, port, nativeServiceType, this._mOnAuthTypes, this._mOnAuthTypesWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
             return result;
         }
 
@@ -1611,9 +1611,9 @@ namespace EvdaFen
         {
             this._mIGetContact = _iIGetContact;
             this._mOnGetContactResult = new User.OnGetContactResult(User.OnGetContactResultDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            bool result = User.DalmevelUserGetContactNative(this.objPtr, intPtr, this._mOnGetContactResult);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            bool result = User.DalmevelUserGetContactNative(this.objPtr, nativeUserId, this._mOnGetContactResult);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
@@ -1625,22 +1625,22 @@ namespace EvdaFen
         {
             this._mICreateRoomFromId = _iICreateRoomFromId;
             this._mOnRoomCreated = new User.OnRoomCreated(User.OnRoomCreatedDelegate);
-            IntPtr val = User.DalmevelUserVectorLmiStringAllocateNative();
-            IntPtr ptr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
-            IntPtr val2 = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * userIds.Count);
-            int num = 0;
-            foreach (string current in userIds)
+            IntPtr userIdsVector = User.DalmevelUserVectorLmiStringAllocateNative();
+            IntPtr nativeCreateToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(createToken ?? string.Empty);
+            IntPtr userIdsArray = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * userIds.Count);
+            int userIdsCount = 0;
+            foreach (string userId in userIds)
             {
-                Marshal.WriteIntPtr(val2 + num * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(current ?? string.Empty));
-                num++;
+                Marshal.WriteIntPtr(userIdsArray + userIdsCount * Marshal.SizeOf<IntPtr>(), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty));
+                userIdsCount++;
             }
-            User.DalmevelUserGetConversationRoomSetuserIdsArrayNative(val, val2, num);
-            for (int i = 0; i < num; i++)
-                Marshal.FreeHGlobal(Marshal.ReadIntPtr(val2 + i * Marshal.SizeOf<IntPtr>()));
-            Marshal.FreeHGlobal(val2);
-            bool result = User.DalmevelUserGetConversationRoomNative(this.objPtr, val, ptr, this._mOnRoomCreated);
-            Marshal.FreeHGlobal(ptr);
-            User.DalmevelUserVectorLmiStringDeallocateNative(val);
+            User.DalmevelUserGetConversationRoomSetuserIdsArrayNative(userIdsVector, userIdsArray, userIdsCount);
+            for (int i = 0; i < userIdsCount; i++)
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(userIdsArray + i * Marshal.SizeOf<IntPtr>()));
+            Marshal.FreeHGlobal(userIdsArray);
+            bool result = User.DalmevelUserGetConversationRoomNative(this.objPtr, userIdsVector, nativeCreateToken, this._mOnRoomCreated);
+            Marshal.FreeHGlobal(nativeCreateToken);
+            User.DalmevelUserVectorLmiStringDeallocateNative(userIdsVector);
             return result;
         }
 
@@ -1651,21 +1651,18 @@ namespace EvdaFen
         /// </summary>
         public bool GetCurrentRoster(ref List<Contact> roster)
         {
-            IntPtr intPtr = User.DalmevelUserVectorDalmevelContactAllocateNative();
-            bool result = User.DalmevelUserGetCurrentRosterNative(this.objPtr, intPtr);
-            List<Contact> list = new List<Contact>();
-            int num = 0;
-            IntPtr intPtr2 = User.DalmevelUserGetCurrentRosterGetrosterArrayNative(intPtr, ref num);
-            for (int i = 0; i < num; i++)
+            IntPtr rosterVector = User.DalmevelUserVectorDalmevelContactAllocateNative();
+            bool result = User.DalmevelUserGetCurrentRosterNative(this.objPtr, rosterVector);
+            List<Contact> rosterList = new List<Contact>();
+            int rosterCount = 0;
+            IntPtr rosterArray = User.DalmevelUserGetCurrentRosterGetrosterArrayNative(rosterVector, ref rosterCount);
+            for (int i = 0; i < rosterCount; i++)
             {
-                IntPtr objPtr = new IntPtr();
-                objPtr = Marshal.ReadIntPtr(intPtr2 + i * Marshal.SizeOf<IntPtr>(intPtr2));
-                Contact item = new Contact(objPtr);
-                list.Add(item);
+                rosterList.Add(new Contact(Marshal.ReadIntPtr(rosterArray + i * Marshal.SizeOf<IntPtr>(rosterArray))));
             }
-            roster = list;
-            User.DalmevelUserGetCurrentRosterFreerosterArrayNative(intPtr2, num);
-            User.DalmevelUserVectorDalmevelContactDeallocateNative(intPtr);
+            roster = rosterList;
+            User.DalmevelUserGetCurrentRosterFreerosterArrayNative(rosterArray, rosterCount);
+            User.DalmevelUserVectorDalmevelContactDeallocateNative(rosterVector);
             return result;
         }
 
@@ -1676,17 +1673,17 @@ namespace EvdaFen
         /// </summary>
         public Endpoint GetEndpoint()
         {
-            IntPtr intPtr = User.DalmevelUserGetEndpointNative(this.objPtr);
+            IntPtr endpointPtr = User.DalmevelUserGetEndpointNative(this.objPtr);
             Endpoint result = null;
-            if (intPtr != IntPtr.Zero)
+            if (endpointPtr != IntPtr.Zero)
             {
-                if (Endpoint.DalmevelEndpointGetUserDataNative(intPtr) == IntPtr.Zero)
+                if (Endpoint.DalmevelEndpointGetUserDataNative(endpointPtr) == IntPtr.Zero)
                 {
-                    result = new Endpoint(intPtr);
+                    result = new Endpoint(endpointPtr);
                 }
                 else
                 {
-                    result = (Endpoint)((GCHandle)Endpoint.DalmevelEndpointGetUserDataNative(intPtr)).Target;
+                    result = (Endpoint)((GCHandle)Endpoint.DalmevelEndpointGetUserDataNative(endpointPtr)).Target;
                 }
             }
             return result;
@@ -1705,8 +1702,7 @@ namespace EvdaFen
 
         public string GetId()
         {
-            IntPtr intPtr = User.DalmevelUserGetIdNative(this.objPtr);
-            return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(intPtr);
+            return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(User.DalmevelUserGetIdNative(this.objPtr));
         }
 
         /// <summary>
@@ -1735,8 +1731,7 @@ namespace EvdaFen
 
         public string GetWebProxyAddress()
         {
-            IntPtr intPtr = User.DalmevelUserGetWebProxyAddressNative(this.objPtr);
-            return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(intPtr);
+            return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(User.DalmevelUserGetWebProxyAddressNative(this.objPtr));
         }
 
         public bool InvalidateTokenOnLogout(bool invalidate)
@@ -1759,15 +1754,15 @@ namespace EvdaFen
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
             // The UTF-8 copies of username and password exist only for the native call and are
             // freed in reverse order as soon as it returns.
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(username ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(password ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr4 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginNative(this.objPtr, intPtr, intPtr2, intPtr3, port, intPtr4, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr4);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUsername = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(username ?? string.Empty);
+            IntPtr nativePassword = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(password ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginNative(this.objPtr, nativeUsername, nativePassword, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativePassword);
+            Marshal.FreeHGlobal(nativeUsername);
             return result;
         }
 
@@ -1779,15 +1774,15 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(displayName ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(roomKey ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr4 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginAsGuestNative(this.objPtr, intPtr, intPtr2, intPtr3, port, intPtr4, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr4);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeDisplayName = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(displayName ?? string.Empty);
+            IntPtr nativeRoomKey = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(roomKey ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginAsGuestNative(this.objPtr, nativeDisplayName, nativeRoomKey, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeRoomKey);
+            Marshal.FreeHGlobal(nativeDisplayName);
             return result;
         }
 
@@ -1799,13 +1794,13 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(accessToken ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginWithAccessTokenNative(this.objPtr, intPtr, intPtr2, port, intPtr3, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeAccessToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(accessToken ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginWithAccessTokenNative(this.objPtr, nativeAccessToken, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeAccessToken);
             return result;
         }
 
@@ -1817,13 +1812,13 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(certificate ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginWithCACNative(this.objPtr, intPtr, intPtr2, port, intPtr3, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeCertificate = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(certificate ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginWithCACNative(this.objPtr, nativeCertificate, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeCertificate);
             return result;
         }
 
@@ -1835,13 +1830,13 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(refreshToken ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginWithRefreshTokenNative(this.objPtr, intPtr, intPtr2, port, intPtr3, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeRefreshToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(refreshToken ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginWithRefreshTokenNative(this.objPtr, nativeRefreshToken, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeRefreshToken);
             return result;
         }
 
@@ -1853,13 +1848,13 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(key ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginWithSAMLNative(this.objPtr, intPtr, intPtr2, port, intPtr3, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeKey = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(key ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginWithSAMLNative(this.objPtr, nativeKey, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeKey);
             return result;
         }
 
@@ -1871,13 +1866,13 @@ namespace EvdaFen
             this._mOnConnectionStatusChanged = new User.OnConnectionStatusChanged(User.OnConnectionStatusChangedDelegate);
             this._mOnTokenReceived = new User.OnTokenReceived(User.OnTokenReceivedDelegate);
             this._mOnWebProxyCredentialsRequest = new User.OnWebProxyCredentialsRequest(User.OnWebProxyCredentialsRequestDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(provisionToken ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
-            bool result = User.DalmevelUserLoginWithTenantTokenNative(this.objPtr, intPtr, intPtr2, port, intPtr3, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeProvisionToken = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(provisionToken ?? string.Empty);
+            IntPtr nativeHost = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(host ?? string.Empty);
+            IntPtr nativeServiceType = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(serviceType ?? string.Empty);
+            bool result = User.DalmevelUserLoginWithTenantTokenNative(this.objPtr, nativeProvisionToken, nativeHost, port, nativeServiceType, this._mOnLoginComplete, this._mOnLoggedOut, this._mOnConnectionStatusChanged, this._mOnTokenReceived, this._mOnWebProxyCredentialsRequest);
+            Marshal.FreeHGlobal(nativeServiceType);
+            Marshal.FreeHGlobal(nativeHost);
+            Marshal.FreeHGlobal(nativeProvisionToken);
             return result;
         }
 
@@ -1929,9 +1924,9 @@ namespace EvdaFen
 
         public bool RemoveRosterContact(string userId)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
-            bool result = User.DalmevelUserRemoveRosterContactNative(this.objPtr, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeUserId = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(userId ?? string.Empty);
+            bool result = User.DalmevelUserRemoveRosterContactNative(this.objPtr, nativeUserId);
+            Marshal.FreeHGlobal(nativeUserId);
             return result;
         }
 
@@ -1943,9 +1938,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchConversationRoomsNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchConversationRoomsNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -1953,9 +1948,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchRoomsNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchRoomsNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -1963,9 +1958,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchRoomsWithNameNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchRoomsWithNameNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -1973,9 +1968,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchRoomsWithOwnerNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchRoomsWithOwnerNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -1983,9 +1978,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchRoomsWithSubjectNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchRoomsWithSubjectNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -1993,9 +1988,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchRooms = _iIAdvancedSearchRooms;
             this._mOnRoomSearchResults = new User.OnRoomSearchResults(User.OnRoomSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchTopicRoomsNative(this.objPtr, intPtr, index, pageSize, this._mOnRoomSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchTopicRoomsNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnRoomSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -2003,9 +1998,9 @@ namespace EvdaFen
         {
             this._mIAdvancedSearchUsers = _iIAdvancedSearchUsers;
             this._mOnUserSearchResults = new User.OnUserSearchResults(User.OnUserSearchResultsDelegate);
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
-            bool result = User.DalmevelUserSearchUsersNative(this.objPtr, intPtr, index, pageSize, this._mOnUserSearchResults);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeSearchText = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(searchText ?? string.Empty);
+            bool result = User.DalmevelUserSearchUsersNative(this.objPtr, nativeSearchText, index, pageSize, this._mOnUserSearchResults);
+            Marshal.FreeHGlobal(nativeSearchText);
             return result;
         }
 
@@ -2015,20 +2010,20 @@ namespace EvdaFen
         /// </summary>
         public void SetCA(string ca, string caFilePath, string caDir)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(ca ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(caFilePath ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(caDir ?? string.Empty);
-            User.DalmevelUserSetCANative(this.objPtr, intPtr, intPtr2, intPtr3);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeCa = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(ca ?? string.Empty);
+            IntPtr nativeCaFilePath = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(caFilePath ?? string.Empty);
+            IntPtr nativeCaDir = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(caDir ?? string.Empty);
+            User.DalmevelUserSetCANative(this.objPtr, nativeCa, nativeCaFilePath, nativeCaDir);
+            Marshal.FreeHGlobal(nativeCaDir);
+            Marshal.FreeHGlobal(nativeCaFilePath);
+            Marshal.FreeHGlobal(nativeCa);
         }
 
         public bool SetDisplayName(string displayName)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(displayName ?? string.Empty);
-            bool result = User.DalmevelUserSetDisplayNameNative(this.objPtr, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeDisplayName = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(displayName ?? string.Empty);
+            bool result = User.DalmevelUserSetDisplayNameNative(this.objPtr, nativeDisplayName);
+            Marshal.FreeHGlobal(nativeDisplayName);
             return result;
         }
 
@@ -2048,13 +2043,13 @@ namespace EvdaFen
         /// </summary>
         public void SetWebProxyAddressCredentials(string proxyAddress, string username, string password)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(proxyAddress ?? string.Empty);
-            IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(username ?? string.Empty);
-            IntPtr intPtr3 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(password ?? string.Empty);
-            User.DalmevelUserSetWebProxyAddressCredentialsNative(this.objPtr, intPtr, intPtr2, intPtr3);
-            Marshal.FreeHGlobal(intPtr3);
-            Marshal.FreeHGlobal(intPtr2);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeProxyAddress = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(proxyAddress ?? string.Empty);
+            IntPtr nativeUsername = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(username ?? string.Empty);
+            IntPtr nativePassword = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(password ?? string.Empty);
+            User.DalmevelUserSetWebProxyAddressCredentialsNative(this.objPtr, nativeProxyAddress, nativeUsername, nativePassword);
+            Marshal.FreeHGlobal(nativePassword);
+            Marshal.FreeHGlobal(nativeUsername);
+            Marshal.FreeHGlobal(nativeProxyAddress);
         }
 
         public void SetWebProxyTransport(bool enable)
@@ -2067,9 +2062,9 @@ namespace EvdaFen
         /// </summary>
         public void SetWebProxyTransportAddress(string name, uint port)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
-            User.DalmevelUserSetWebProxyTransportAddressNative(this.objPtr, intPtr, port);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeName = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
+            User.DalmevelUserSetWebProxyTransportAddressNative(this.objPtr, nativeName, port);
+            Marshal.FreeHGlobal(nativeName);
         }
 
         /// <summary>
@@ -2102,9 +2097,9 @@ namespace EvdaFen
         /// </summary>
         public bool UpdatePresence(Contact.ContactPresenceState state, string status)
         {
-            IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(status ?? string.Empty);
-            bool result = User.DalmevelUserUpdatePresenceNative(this.objPtr, state, intPtr);
-            Marshal.FreeHGlobal(intPtr);
+            IntPtr nativeStatus = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(status ?? string.Empty);
+            bool result = User.DalmevelUserUpdatePresenceNative(this.objPtr, state, nativeStatus);
+            Marshal.FreeHGlobal(nativeStatus);
             return result;
         }
 
