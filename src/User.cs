@@ -2125,27 +2125,25 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            List<User.UserAuthenticationInfo> list = new List<User.UserAuthenticationInfo>();
-            int num = 0;
-            // Native code fills num with the element count, and the returned block holds num
-            // pointers. With 8-byte pointers, element 2 is read at offset 2 * 8 = 16.
-            IntPtr intPtr = User.DalmevelUserOnAuthTypesGetauthTypesArrayNative(authTypes, ref num);
-            for (int i = 0; i < num; i++)
+            List<User.UserAuthenticationInfo> authTypesList = new List<User.UserAuthenticationInfo>();
+            int authTypesCount = 0;
+            // Native code fills authTypesCount with the element count, and the returned block
+            // holds that many pointers. With 8-byte pointers, element 2 is read at offset
+            // 2 * 8 = 16.
+            IntPtr authTypesArray = User.DalmevelUserOnAuthTypesGetauthTypesArrayNative(authTypes, ref authTypesCount);
+            for (int i = 0; i < authTypesCount; i++)
             {
-                IntPtr ptr = new IntPtr();
-                ptr = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                User.UserAuthenticationInfo item = new User.UserAuthenticationInfo(ptr);
-                list.Add(item);
+                authTypesList.Add(new User.UserAuthenticationInfo(Marshal.ReadIntPtr(authTypesArray + i * Marshal.SizeOf<IntPtr>(authTypesArray))));
             }
             // Results are dropped when no listener is stored, but the array is still released
             // below.
             if (user._mIGetAuthTypes != null)
             {
-                user._mIGetAuthTypes.OnAuthTypes(result, list);
+                user._mIGetAuthTypes.OnAuthTypes(result, authTypesList);
             }
             // The native array is released only after the listener returns. It is released on
             // every path, including when no listener is stored.
-            User.DalmevelUserOnAuthTypesFreeauthTypesArrayNative(intPtr, num);
+            User.DalmevelUserOnAuthTypesFreeauthTypesArrayNative(authTypesArray, authTypesCount);
         }
 
         private static void OnAuthTypesWebProxyCredentialsRequestDelegate(IntPtr u, IntPtr webProxyAddress)
@@ -2162,10 +2160,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnAuthTypesWebProxyCredentialsRequestGetwebProxyAddressCStr(webProxyAddress);
+            IntPtr webProxyAddressCStr = User.DalmevelUserOnAuthTypesWebProxyCredentialsRequestGetwebProxyAddressCStr(webProxyAddress);
             if (user._mIGetAuthTypes != null)
             {
-                user._mIGetAuthTypes.OnAuthTypesWebProxyCredentialsRequest((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mIGetAuthTypes.OnAuthTypesWebProxyCredentialsRequest((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(webProxyAddressCStr));
             }
         }
 
@@ -2180,11 +2178,10 @@ namespace EvdaFen
                 }
                 else
                 {
-                    GCHandle val = (GCHandle)User.DalmevelUserGetUserDataNative(u);
-                    user = (User)val.Target;
+                    user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Call call2 = null;
+            Call callWrapper = null;
             if (call != IntPtr.Zero)
             {
                 // The Call is resolved the same way as the User: an existing wrapper through its
@@ -2192,19 +2189,19 @@ namespace EvdaFen
                 // the listener along with the result.
                 if (Call.DalmevelCallGetUserDataNative(call) == IntPtr.Zero)
                 {
-                    call2 = new Call(call);
+                    callWrapper = new Call(call);
                 }
                 else
                 {
-                    call2 = (Call)((GCHandle)Call.DalmevelCallGetUserDataNative(call)).Target;
+                    callWrapper = (Call)((GCHandle)Call.DalmevelCallGetUserDataNative(call)).Target;
                 }
             }
             // The token is decoded as a string and handed to the listener, so the listener can
             // compare it with the createToken it passed to CreateCall.
-            IntPtr val2 = User.DalmevelUserOnCallCreatedGetcreateTokenCStr(createToken);
+            IntPtr createTokenCStr = User.DalmevelUserOnCallCreatedGetcreateTokenCStr(createToken);
             if (user._mICreateCall != null)
             {
-                user._mICreateCall.OnCallCreated(call2, result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val2));
+                user._mICreateCall.OnCallCreated(callWrapper, result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(createTokenCStr));
             }
         }
 
@@ -2219,26 +2216,25 @@ namespace EvdaFen
                 }
                 else
                 {
-                    GCHandle val = (GCHandle)User.DalmevelUserGetUserDataNative(u);
-                    user = (User)val.Target;
+                    user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Call call2 = null;
+            Call callWrapper = null;
             if (call != IntPtr.Zero)
             {
                 if (Call.DalmevelCallGetUserDataNative(call) == IntPtr.Zero)
                 {
-                    call2 = new Call(call);
+                    callWrapper = new Call(call);
                 }
                 else
                 {
-                    call2 = (Call)((GCHandle)Call.DalmevelCallGetUserDataNative(call)).Target;
+                    callWrapper = (Call)((GCHandle)Call.DalmevelCallGetUserDataNative(call)).Target;
                 }
             }
-            Contact inviter2 = new Contact(inviter);
+            Contact inviterWrapper = new Contact(inviter);
             if (user._mIRegisterCallEventListener != null)
             {
-                user._mIRegisterCallEventListener.OnCallCreatedByInvite(call2, inviter2);
+                user._mIRegisterCallEventListener.OnCallCreatedByInvite(callWrapper, inviterWrapper);
             }
         }
 
@@ -2280,21 +2276,18 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            List<RoomInfo> list = new List<RoomInfo>();
-            int num = 0;
-            IntPtr intPtr = User.DalmevelUserOnFavoriteRoomResultsGetroomInfoArrayNative(roomInfo, ref num);
-            for (int i = 0; i < num; i++)
+            List<RoomInfo> roomInfoList = new List<RoomInfo>();
+            int roomInfoCount = 0;
+            IntPtr roomInfoArray = User.DalmevelUserOnFavoriteRoomResultsGetroomInfoArrayNative(roomInfo, ref roomInfoCount);
+            for (int i = 0; i < roomInfoCount; i++)
             {
-                IntPtr ptr = new IntPtr();
-                ptr = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                RoomInfo item = new RoomInfo(ptr);
-                list.Add(item);
+                roomInfoList.Add(new RoomInfo(Marshal.ReadIntPtr(roomInfoArray + i * Marshal.SizeOf<IntPtr>(roomInfoArray))));
             }
             if (user._mIGetFavoriteRooms != null)
             {
-                user._mIGetFavoriteRooms.OnFavoriteRoomResults(searchResult, list);
+                user._mIGetFavoriteRooms.OnFavoriteRoomResults(searchResult, roomInfoList);
             }
-            User.DalmevelUserOnFavoriteRoomResultsFreeroomInfoArrayNative(intPtr, num);
+            User.DalmevelUserOnFavoriteRoomResultsFreeroomInfoArrayNative(roomInfoArray, roomInfoCount);
         }
 
         private static void OnGetContactResultDelegate(IntPtr u, IntPtr contact, User.UserGetContactResult result)
@@ -2311,10 +2304,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Contact contact2 = new Contact(contact);
+            Contact contactWrapper = new Contact(contact);
             if (user._mIGetContact != null)
             {
-                user._mIGetContact.OnGetContactResult(contact2, result);
+                user._mIGetContact.OnGetContactResult(contactWrapper, result);
             }
         }
 
@@ -2332,10 +2325,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnGetLicenseKeyGetlicenseKeyCStr(licenseKey);
+            IntPtr licenseKeyCStr = User.DalmevelUserOnGetLicenseKeyGetlicenseKeyCStr(licenseKey);
             if (user._mIRegisterLicenseEventListener != null)
             {
-                user._mIRegisterLicenseEventListener.OnGetLicenseKey((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mIRegisterLicenseEventListener.OnGetLicenseKey((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(licenseKeyCStr));
             }
         }
 
@@ -2353,10 +2346,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnLicenseReceivedGetlicenseKeyCStr(licenseKey);
+            IntPtr licenseKeyCStr = User.DalmevelUserOnLicenseReceivedGetlicenseKeyCStr(licenseKey);
             if (user._mIRegisterLicenseEventListener != null)
             {
-                user._mIRegisterLicenseEventListener.OnLicenseReceived((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mIRegisterLicenseEventListener.OnLicenseReceived((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(licenseKeyCStr));
             }
         }
 
@@ -2401,10 +2394,10 @@ namespace EvdaFen
             // Capabilities are wrapped before the listener check. The TenantCapabilities
             // constructor therefore reads every native field and frees its arrays even when no
             // ILogin is set.
-            User.TenantCapabilities capabilities2 = new User.TenantCapabilities(capabilities);
+            User.TenantCapabilities capabilitiesWrapper = new User.TenantCapabilities(capabilities);
             if (user._mILogin != null)
             {
-                user._mILogin.OnLoginComplete(result, secure, capabilities2);
+                user._mILogin.OnLoginComplete(result, secure, capabilitiesWrapper);
             }
         }
 
@@ -2422,10 +2415,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnPasswordResetUrlGetpasswordResetUrlCStr(passwordResetUrl);
+            IntPtr passwordResetUrlCStr = User.DalmevelUserOnPasswordResetUrlGetpasswordResetUrlCStr(passwordResetUrl);
             if (user._mIGetPasswordResetUrl != null)
             {
-                user._mIGetPasswordResetUrl.OnPasswordResetUrl((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mIGetPasswordResetUrl.OnPasswordResetUrl((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(passwordResetUrlCStr));
             }
         }
 
@@ -2443,21 +2436,18 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            List<RoomInfo> list = new List<RoomInfo>();
-            int num = 0;
-            IntPtr intPtr = User.DalmevelUserOnRecentRoomResultsGetroomInfoArrayNative(roomInfo, ref num);
-            for (int i = 0; i < num; i++)
+            List<RoomInfo> roomInfoList = new List<RoomInfo>();
+            int roomInfoCount = 0;
+            IntPtr roomInfoArray = User.DalmevelUserOnRecentRoomResultsGetroomInfoArrayNative(roomInfo, ref roomInfoCount);
+            for (int i = 0; i < roomInfoCount; i++)
             {
-                IntPtr ptr = new IntPtr();
-                ptr = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                RoomInfo item = new RoomInfo(ptr);
-                list.Add(item);
+                roomInfoList.Add(new RoomInfo(Marshal.ReadIntPtr(roomInfoArray + i * Marshal.SizeOf<IntPtr>(roomInfoArray))));
             }
             if (user._mIGetRecentRooms != null)
             {
-                user._mIGetRecentRooms.OnRecentRoomResults(searchResult, list);
+                user._mIGetRecentRooms.OnRecentRoomResults(searchResult, roomInfoList);
             }
-            User.DalmevelUserOnRecentRoomResultsFreeroomInfoArrayNative(intPtr, num);
+            User.DalmevelUserOnRecentRoomResultsFreeroomInfoArrayNative(roomInfoArray, roomInfoCount);
         }
 
         private static void OnRemoveRosterContactDelegate(IntPtr u, IntPtr uri)
@@ -2474,10 +2464,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnRemoveRosterContactGeturiCStr(uri);
+            IntPtr uriCStr = User.DalmevelUserOnRemoveRosterContactGeturiCStr(uri);
             if (user._mIRegisterContactEventListener != null)
             {
-                user._mIRegisterContactEventListener.OnRemoveRosterContact((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mIRegisterContactEventListener.OnRemoveRosterContact((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(uriCStr));
             }
         }
 
@@ -2492,11 +2482,10 @@ namespace EvdaFen
                 }
                 else
                 {
-                    GCHandle val = (GCHandle)User.DalmevelUserGetUserDataNative(u);
-                    user = (User)val.Target;
+                    user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Room room2 = null;
+            Room roomWrapper = null;
             if (room != IntPtr.Zero)
             {
                 // The Room is resolved like the User and the Call: a registered wrapper is reused,
@@ -2504,17 +2493,17 @@ namespace EvdaFen
                 // the result.
                 if (Room.DalmevelRoomGetUserDataNative(room) == IntPtr.Zero)
                 {
-                    room2 = new Room(room);
+                    roomWrapper = new Room(room);
                 }
                 else
                 {
-                    room2 = (Room)((GCHandle)Room.DalmevelRoomGetUserDataNative(room)).Target;
+                    roomWrapper = (Room)((GCHandle)Room.DalmevelRoomGetUserDataNative(room)).Target;
                 }
             }
-            IntPtr val2 = User.DalmevelUserOnRoomCreatedGetcreateTokenCStr(createToken);
+            IntPtr createTokenCStr = User.DalmevelUserOnRoomCreatedGetcreateTokenCStr(createToken);
             if (user._mICreateRoomFromId != null)
             {
-                user._mICreateRoomFromId.OnRoomCreated(room2, result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val2));
+                user._mICreateRoomFromId.OnRoomCreated(roomWrapper, result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(createTokenCStr));
             }
         }
 
@@ -2529,28 +2518,27 @@ namespace EvdaFen
                 }
                 else
                 {
-                    GCHandle val = (GCHandle)User.DalmevelUserGetUserDataNative(u);
-                    user = (User)val.Target;
+                    user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Room room2 = null;
+            Room roomWrapper = null;
             if (room != IntPtr.Zero)
             {
                 if (Room.DalmevelRoomGetUserDataNative(room) == IntPtr.Zero)
                 {
-                    room2 = new Room(room);
+                    roomWrapper = new Room(room);
                 }
                 else
                 {
-                    room2 = (Room)((GCHandle)Room.DalmevelRoomGetUserDataNative(room)).Target;
+                    roomWrapper = (Room)((GCHandle)Room.DalmevelRoomGetUserDataNative(room)).Target;
                 }
             }
-            Contact inviter2 = new Contact(inviter);
+            Contact inviterWrapper = new Contact(inviter);
             if (user._mIRegisterRoomEventListener != null)
             {
                 // Unlike the other string arguments in these callbacks, message is decoded
                 // directly as UTF-8 without a CStr accessor.
-                user._mIRegisterRoomEventListener.OnRoomCreatedByInvite(room2, inviter2, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(message));
+                user._mIRegisterRoomEventListener.OnRoomCreatedByInvite(roomWrapper, inviterWrapper, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(message));
             }
         }
 
@@ -2568,10 +2556,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            RoomInfo roomInfo2 = new RoomInfo(roomInfo);
+            RoomInfo roomInfoWrapper = new RoomInfo(roomInfo);
             if (user._mIRegisterRoomEventListener != null)
             {
-                user._mIRegisterRoomEventListener.OnRoomInviteCancelled(roomInfo2, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(message));
+                user._mIRegisterRoomEventListener.OnRoomInviteCancelled(roomInfoWrapper, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(message));
             }
         }
 
@@ -2589,23 +2577,20 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            List<RoomInfo> list = new List<RoomInfo>();
-            int num = 0;
-            IntPtr intPtr = User.DalmevelUserOnRoomSearchResultsGetroomInfoArrayNative(roomInfo, ref num);
-            for (int i = 0; i < num; i++)
+            List<RoomInfo> roomInfoList = new List<RoomInfo>();
+            int roomInfoCount = 0;
+            IntPtr roomInfoArray = User.DalmevelUserOnRoomSearchResultsGetroomInfoArrayNative(roomInfo, ref roomInfoCount);
+            for (int i = 0; i < roomInfoCount; i++)
             {
-                IntPtr ptr = new IntPtr();
-                ptr = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                RoomInfo item = new RoomInfo(ptr);
-                list.Add(item);
+                roomInfoList.Add(new RoomInfo(Marshal.ReadIntPtr(roomInfoArray + i * Marshal.SizeOf<IntPtr>(roomInfoArray))));
             }
             if (user._mIAdvancedSearchRooms != null)
             {
                 // numRecords is passed through unchanged. The list length comes from the array
                 // count that native code reports, not from numRecords.
-                user._mIAdvancedSearchRooms.OnRoomSearchResults((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(searchText), searchResult, list, numRecords);
+                user._mIAdvancedSearchRooms.OnRoomSearchResults((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(searchText), searchResult, roomInfoList, numRecords);
             }
-            User.DalmevelUserOnRoomSearchResultsFreeroomInfoArrayNative(intPtr, num);
+            User.DalmevelUserOnRoomSearchResultsFreeroomInfoArrayNative(roomInfoArray, roomInfoCount);
         }
 
         private static void OnTokenReceivedDelegate(IntPtr u, IntPtr token, User.UserTokenType tokenType)
@@ -2622,10 +2607,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnTokenReceivedGettokenCStr(token);
+            IntPtr tokenCStr = User.DalmevelUserOnTokenReceivedGettokenCStr(token);
             if (user._mILogin != null)
             {
-                user._mILogin.OnTokenReceived((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val), tokenType);
+                user._mILogin.OnTokenReceived((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(tokenCStr), tokenType);
             }
         }
 
@@ -2643,10 +2628,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Contact contact2 = new Contact(contact);
+            Contact contactWrapper = new Contact(contact);
             if (user._mIRegisterContactEventListener != null)
             {
-                user._mIRegisterContactEventListener.OnUpdateRosterContact(contact2);
+                user._mIRegisterContactEventListener.OnUpdateRosterContact(contactWrapper);
             }
         }
 
@@ -2664,10 +2649,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            Contact contact2 = new Contact(contact);
+            Contact contactWrapper = new Contact(contact);
             if (user._mIRegisterContactEventListener != null)
             {
-                user._mIRegisterContactEventListener.OnUpdateSelf(contact2);
+                user._mIRegisterContactEventListener.OnUpdateSelf(contactWrapper);
             }
         }
 
@@ -2689,21 +2674,18 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            List<ContactInfo> list = new List<ContactInfo>();
-            int num = 0;
-            IntPtr intPtr = User.DalmevelUserOnUserSearchResultsGetcontactsArrayNative(contacts, ref num);
-            for (int i = 0; i < num; i++)
+            List<ContactInfo> contactsList = new List<ContactInfo>();
+            int contactsCount = 0;
+            IntPtr contactsArray = User.DalmevelUserOnUserSearchResultsGetcontactsArrayNative(contacts, ref contactsCount);
+            for (int i = 0; i < contactsCount; i++)
             {
-                IntPtr ptr = new IntPtr();
-                ptr = Marshal.ReadIntPtr(intPtr + i * Marshal.SizeOf<IntPtr>(intPtr));
-                ContactInfo item = new ContactInfo(ptr);
-                list.Add(item);
+                contactsList.Add(new ContactInfo(Marshal.ReadIntPtr(contactsArray + i * Marshal.SizeOf<IntPtr>(contactsArray))));
             }
             if (user._mIAdvancedSearchUsers != null)
             {
-                user._mIAdvancedSearchUsers.OnUserSearchResults((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(searchText), searchResult, list, numRecords);
+                user._mIAdvancedSearchUsers.OnUserSearchResults((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(searchText), searchResult, contactsList, numRecords);
             }
-            User.DalmevelUserOnUserSearchResultsFreecontactsArrayNative(intPtr, num);
+            User.DalmevelUserOnUserSearchResultsFreecontactsArrayNative(contactsArray, contactsCount);
         }
 
         /// <summary>
@@ -2724,10 +2706,10 @@ namespace EvdaFen
                     user = (User)((GCHandle)User.DalmevelUserGetUserDataNative(u)).Target;
                 }
             }
-            IntPtr val = User.DalmevelUserOnWebProxyCredentialsRequestGetwebProxyAddressCStr(webProxyAddress);
+            IntPtr webProxyAddressCStr = User.DalmevelUserOnWebProxyCredentialsRequestGetwebProxyAddressCStr(webProxyAddress);
             if (user._mILogin != null)
             {
-                user._mILogin.OnWebProxyCredentialsRequest((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(val));
+                user._mILogin.OnWebProxyCredentialsRequest((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(webProxyAddressCStr));
             }
         }
     }
