@@ -671,8 +671,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			// Built before the listener is called. It holds one entry per native slot, so
@@ -908,8 +907,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			// Participant lookup follows the same user-data rule as rooms. A wrapper is created
@@ -1099,8 +1097,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			Participant participantCSObj = null;
@@ -1132,8 +1129,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			Participant participantCSObj = null;
@@ -1203,8 +1199,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			Participant participantCSObj = null;
@@ -1268,8 +1263,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			Participant participantCSObj = null;
@@ -1305,8 +1299,7 @@ namespace EvdaFen
 				}
 				else
 				{
-					System.Runtime.InteropServices.GCHandle tempGCHandle = (System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room);
-					roomCSObj = (Room)tempGCHandle.Target;
+					roomCSObj = (Room)(((System.Runtime.InteropServices.GCHandle)DalmevelRoomGetUserDataNative(room)).Target);
 				}
 			}
 			Participant participantCSObj = null;
