@@ -885,10 +885,10 @@ namespace EvdaFen
 			}
 			// The invitee id is first converted by the native helper into a C-string pointer, then
 			// decoded as UTF-8 when the listener is called.
-			IntPtr cSharpInviteeId = DalmevelRoomOnInviteResultGetinviteeIdCStr(inviteeId);
+			IntPtr inviteeIdCStr = DalmevelRoomOnInviteResultGetinviteeIdCStr(inviteeId);
 			if (roomCSObj._mIInvite != null)
 			{
-				roomCSObj._mIInvite.OnInviteResult((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(cSharpInviteeId), result);
+				roomCSObj._mIInvite.OnInviteResult((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(inviteeIdCStr), result);
 			}
 		}
 
@@ -1241,10 +1241,10 @@ namespace EvdaFen
 			// The native context is first turned into a C-string pointer and then decoded as UTF-8
 			// for the listener. A null context sent earlier was sent as "", so it returns as an
 			// empty string.
-			IntPtr cSharpUserContext = DalmevelRoomOnModerationResultGetuserContextCStr(userContext);
+			IntPtr userContextCStr = DalmevelRoomOnModerationResultGetuserContextCStr(userContext);
 			if (roomCSObj._mIRegisterModerationResultEventListener != null)
 			{
-				roomCSObj._mIRegisterModerationResultEventListener.OnModerationResult(result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(cSharpUserContext));
+				roomCSObj._mIRegisterModerationResultEventListener.OnModerationResult(result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContextCStr));
 			}
 		}
 
