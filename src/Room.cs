@@ -226,8 +226,7 @@ namespace EvdaFen
 
       public string GetId()
        {
-         IntPtr Id = DalmevelRoomGetIdNative(objPtr);
-         return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(Id);
+         return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(DalmevelRoomGetIdNative(objPtr));
        }
 
       public bool GetRoomProperties(IGetRoomProperties _iIGetRoomProperties)
