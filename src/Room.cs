@@ -535,9 +535,9 @@ namespace EvdaFen
          // 8-byte pointers need 24 bytes.
          IntPtr _userIdsPtrPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)) * userIds.Count);
          int _userIds_i = 0;
-         foreach(string _userIds in userIds)
+         foreach(string _userId in userIds)
          {
-           Marshal.WriteIntPtr(_userIdsPtrPtr + _userIds_i * Marshal.SizeOf(_userIdsPtrPtr), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(_userIds ?? string.Empty));
+           Marshal.WriteIntPtr(_userIdsPtrPtr + _userIds_i * Marshal.SizeOf(_userIdsPtrPtr), MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(_userId ?? string.Empty));
            _userIds_i++;
          }
          // _userIds_i equals the number of slots written, which is the list count once the loop
