@@ -240,9 +240,7 @@ namespace EvdaFen
             // logged.
             if (_room._mIRemoveRoleChangeAuthorization != null)
             {
-                string userContext_str;
-                userContext_str = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr);
-                _room._mIRemoveRoleChangeAuthorization.OnRemoveRoleChangeAuthorizationResult(result, userContext_str);
+                _room._mIRemoveRoleChangeAuthorization.OnRemoveRoleChangeAuthorizationResult(result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr));
             }
         }
         /// <summary>
@@ -269,9 +267,7 @@ namespace EvdaFen
             userContext_cstr = DalmevelRoomOnRequestRoleChangeResultGetuserContextCStr(userContext);
             if (_room._mIRequestRoleChange != null)
             {
-                string userContext_str;
-                userContext_str = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr);
-                _room._mIRequestRoleChange.OnRequestRoleChangeResult(result, userContext_str);
+                _room._mIRequestRoleChange.OnRequestRoleChangeResult(result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr));
             }
         }
         /// <summary>
@@ -351,9 +347,7 @@ namespace EvdaFen
             userContext_cstr = DalmevelRoomOnSetRoleChangeAuthorizationResultGetuserContextCStr(userContext);
             if (_room._mISetRoleChangeAuthorization != null)
             {
-                string userContext_str;
-                userContext_str = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr);
-                _room._mISetRoleChangeAuthorization.OnSetRoleChangeAuthorizationResult(result, userContext_str);
+                _room._mISetRoleChangeAuthorization.OnSetRoleChangeAuthorizationResult(result, (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(userContext_cstr));
             }
         }
         /// <summary>
@@ -402,9 +396,7 @@ namespace EvdaFen
             }
             if (_room._mIRegisterSubjectEventListener != null)
             {
-                string subject_str;
-                subject_str = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(subject);
-                _room._mIRegisterSubjectEventListener.OnSetSubject(subject_str);
+                _room._mIRegisterSubjectEventListener.OnSetSubject((string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(subject));
             }
         }
         /// <summary>
