@@ -453,25 +453,25 @@ namespace EvdaFen
         /// Engine callback reporting whether a recorder is in the call. It resolves the room the
         /// same way as the callbacks above.
         /// </summary>
-        static void RecorderInCallDelegate(System.IntPtr r, bool recorderInCall)
+        static void RecorderInCallDelegate(System.IntPtr room, bool recorderInCall)
         {
-            Room _r = null;
+            Room _room = null;
             {
-                if (r != System.IntPtr.Zero)
+                if (room != System.IntPtr.Zero)
                 {
-                    if (DalmevelRoomGetUserDataNative(r) == System.IntPtr.Zero)
+                    if (DalmevelRoomGetUserDataNative(room) == System.IntPtr.Zero)
                     {
-                        _r = new Room(r);
+                        _room = new Room(room);
                     }
                     else
                     {
-                        _r = (Room)(System.Runtime.InteropServices.GCHandle.FromIntPtr(DalmevelRoomGetUserDataNative(r)).Target);
+                        _room = (Room)(System.Runtime.InteropServices.GCHandle.FromIntPtr(DalmevelRoomGetUserDataNative(room)).Target);
                     }
                 }
             }
-            if (_r._mIRegisterRecorderInCallEventListener != null)
+            if (_room._mIRegisterRecorderInCallEventListener != null)
             {
-                _r._mIRegisterRecorderInCallEventListener.RecorderInCall(recorderInCall);
+                _room._mIRegisterRecorderInCallEventListener.RecorderInCall(recorderInCall);
             }
         }
     }
