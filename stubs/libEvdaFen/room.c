@@ -1092,8 +1092,8 @@ EXPORT bool DalmevelRoomRemoveRoleChangeAuthorizationNative(rec *r, int32_t role
 EXPORT bool DalmevelRoomRequestRoleChangeNative(rec *r, int32_t newRole, void *auth, OnRequestRoleChangeResult_fn onRequestRoleChangeResult, void *userContext)
 {
     rec *a = auth;
-    const char *slot = pass_code_slot(newRole), *set = slot ? rec_str(r, slot) : "";
-    int32_t result = !slot ? MISC_LOCAL_ERROR : *set && a && strcmp(rec_str(a, "passCode"), set) == 0 ? OK : UNAUTHORIZED;
+    const char *code_slot = pass_code_slot(newRole), *code = code_slot ? rec_str(r, code_slot) : "";
+    int32_t result = !code_slot ? MISC_LOCAL_ERROR : *code && a && strcmp(rec_str(a, "passCode"), code) == 0 ? OK : UNAUTHORIZED;
     vec *moderators = rec_vec(rec_sub(r, "props"), "moderators");
     if (result == OK && newRole == ROLE_MODERATOR)
         add_str(moderators, uid(r));
