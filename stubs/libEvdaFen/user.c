@@ -514,23 +514,23 @@ EXPORT bool DalmevelUserLoginWithTenantTokenNative(rec *u, const char *provision
 }
 
 /* With it set, logging out invalidates the token the user logged in with and those it was issued. */
-EXPORT bool DalmevelUserInvalidateTokenOnLogoutNative(rec *user, int32_t invalidate)
+EXPORT bool DalmevelUserInvalidateTokenOnLogoutNative(rec *u, int32_t invalidate)
 {
-    rec_set_num(user, "invalidateToken", invalidate != 0);
+    rec_set_num(u, "invalidateToken", invalidate != 0);
     return true;
 }
 
-EXPORT bool DalmevelUserLogoutNative(rec *user)
+EXPORT bool DalmevelUserLogoutNative(rec *u)
 {
     rec *h;
-    if (!logged_in(user))
+    if (!logged_in(u))
         return false;
-    rec_set_num(user, "loggedIn", 0);
-    if (rec_num(user, "invalidateToken") && *rec_str(user, "token"))
-        vec_push_str(&revoked, rec_str(user, "token"));
-    for (int i = 0; rec_num(user, "invalidateToken") && i < rec_vec(user, "tokens")->n; i++)
-        vec_push_str(&revoked, rec_vec(user, "tokens")->items[i]);
-    EACH_LISTENER(h, user->base, "onLoggedOut") {
+    rec_set_num(u, "loggedIn", 0);
+    if (rec_num(u, "invalidateToken") && *rec_str(u, "token"))
+        vec_push_str(&revoked, rec_str(u, "token"));
+    for (int i = 0; rec_num(u, "invalidateToken") && i < rec_vec(u, "tokens")->n; i++)
+        vec_push_str(&revoked, rec_vec(u, "tokens")->items[i]);
+    EACH_LISTENER(h, u->base, "onLoggedOut") {
         OnLoggedOut_fn onLoggedOut = FN(h, OnLoggedOut_fn, "onLoggedOut");
         rec_own(h, "onLoggedOut")->ptr = NULL;
         onLoggedOut(h, LOGOUT_LOGGED_OUT);
@@ -548,13 +548,13 @@ EXPORT bool DalmevelUserGetPasswordResetUrlNative(rec *u, OnPasswordResetUrl_fn 
     return true;
 }
 
-EXPORT bool DalmevelUserGetStatsNative(rec *r, rec *stats)
+EXPORT bool DalmevelUserGetStatsNative(rec *u, rec *stats)
 {
     if (!stats)
         return false;
-    rec_set_str(stats, "id", rec_str(r, "id"));
-    rec_set_str(stats, "host", rec_str(r, "host"));
-    rec_set_num(stats, "loggedIn", logged_in(r));
+    rec_set_str(stats, "id", rec_str(u, "id"));
+    rec_set_str(stats, "host", rec_str(u, "host"));
+    rec_set_num(stats, "loggedIn", logged_in(u));
     return true;
 }
 
