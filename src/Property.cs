@@ -35,14 +35,14 @@ namespace EvdaFen
     {
       // A null name or value is sent as an empty string, so the native setters never get a null
       // pointer from here.
-      IntPtr intPtr = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
-      IntPtr intPtr2 = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(value ?? string.Empty);
-      DalmevelPropertySetnameNative(objPtr, intPtr);
-      DalmevelPropertySetvalueNative(objPtr, intPtr2);
+      IntPtr nativeName = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(name ?? string.Empty);
+      IntPtr nativeValue = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(value ?? string.Empty);
+      DalmevelPropertySetnameNative(objPtr, nativeName);
+      DalmevelPropertySetvalueNative(objPtr, nativeValue);
       // The UTF-8 buffers are freed as soon as the setters return, so the native object must not
       // keep these pointers.
-      Marshal.FreeHGlobal(intPtr2);
-      Marshal.FreeHGlobal(intPtr);
+      Marshal.FreeHGlobal(nativeValue);
+      Marshal.FreeHGlobal(nativeName);
       return objPtr;
     }
 
