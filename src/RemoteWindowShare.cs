@@ -84,29 +84,24 @@ public class RemoteWindowShare : IDisposable {
 
     public UInt64 AddToLocalRenderer( LocalRenderer renderer) {
         // A null renderer is passed to native code as IntPtr.Zero.
-        UInt64 retVal = DalmevelRemoteWindowShareAddToLocalRendererNative(objPtr, renderer == null ? IntPtr.Zero : renderer.GetObjectPtr());
-        return retVal;
+        return DalmevelRemoteWindowShareAddToLocalRendererNative(objPtr, renderer == null ? IntPtr.Zero : renderer.GetObjectPtr());
     }
 
     public string GetId() {
         // The native id is read as UTF-8 text.
-        String retVal = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(DalmevelRemoteWindowShareGetIdNative(objPtr));
-        return retVal;
+        return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(DalmevelRemoteWindowShareGetIdNative(objPtr));
     }
 
     public string GetName() {
-        String retVal = (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(DalmevelRemoteWindowShareGetNameNative(objPtr));
-        return retVal;
+        return (string)MarshalPtrToUtf8.GetInstance().MarshalNativeToManaged(DalmevelRemoteWindowShareGetNameNative(objPtr));
     }
 
     public bool RemoveFromLocalRenderer( LocalRenderer renderer) {
-        bool retVal = DalmevelRemoteWindowShareRemoveFromLocalRendererNative(objPtr, renderer == null ? IntPtr.Zero : renderer.GetObjectPtr());
-        return retVal;
+        return DalmevelRemoteWindowShareRemoveFromLocalRendererNative(objPtr, renderer == null ? IntPtr.Zero : renderer.GetObjectPtr());
     }
 
     public bool SetPositionInLocalRenderer( LocalRenderer localRenderer,  int x,  int y,  uint width,  uint height,  UInt64 frameInterval) {
-        bool retVal = DalmevelRemoteWindowShareSetPositionInLocalRendererNative(objPtr, localRenderer == null ? IntPtr.Zero : localRenderer.GetObjectPtr(), x, y, width, height, frameInterval);
-        return retVal;
+        return DalmevelRemoteWindowShareSetPositionInLocalRendererNative(objPtr, localRenderer == null ? IntPtr.Zero : localRenderer.GetObjectPtr(), x, y, width, height, frameInterval);
     }
 }
 
