@@ -360,25 +360,24 @@ namespace EvdaFen
             IntPtr vectorCapabilities = DalmevelLocalCameraVectorDalmevelVideoCapabilityAllocateNative();
             bool result = DalmevelLocalCameraGetVideoCapabilitiesNative(objPtr, vectorCapabilities);
 
-            var retVal = new System.Collections.Generic.List<VideoCapability>();
+            var listCapabilities = new System.Collections.Generic.List<VideoCapability>();
 
             int size = 0;
-            var retArray = DalmevelLocalCameraGetVideoCapabilitiesGetcapabilitiesArrayNative(vectorCapabilities, ref size);
+            var arrayCapabilities = DalmevelLocalCameraGetVideoCapabilitiesGetcapabilitiesArrayNative(vectorCapabilities, ref size);
             for (int i = 0; i < size; i++)
             {
                 // The stride is one pointer size: 8 bytes in a 64-bit process and 4 in a 32-bit
                 // one. For example, entry 3 of a 64-bit array is read at offset 24. Each wrapper
                 // is built before the array and the vector are freed below.
-                VideoCapability tmp = new VideoCapability(Marshal.ReadIntPtr(retArray + (i * Marshal.SizeOf(retArray))));
-                retVal.Add(tmp);
+                listCapabilities.Add(new VideoCapability(Marshal.ReadIntPtr(arrayCapabilities + (i * Marshal.SizeOf(arrayCapabilities)))));
             }
             // The caller's variable is replaced with a new list even when result is false, and the
             // old list is left unmodified. If the native side reports a size of 0, the list is
             // empty.
-            capabilities = retVal;
+            capabilities = listCapabilities;
             // The array is freed before the vector it was taken from, and only after all entries
             // have been wrapped.
-            DalmevelLocalCameraGetVideoCapabilitiesFreecapabilitiesArrayNative(retArray, size);
+            DalmevelLocalCameraGetVideoCapabilitiesFreecapabilitiesArrayNative(arrayCapabilities, size);
             DalmevelLocalCameraVectorDalmevelVideoCapabilityDeallocateNative(vectorCapabilities);
             // The return value comes from the native query alone. The list is filled from whatever
             // the vector holds, whatever the query returned.
@@ -442,10 +441,10 @@ namespace EvdaFen
             // is passed on.
             IntPtr arrayCapabilities = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * capabilities.Count);
             int i = 0;
-            foreach (VideoCapability val in capabilities)
+            foreach (VideoCapability capability in capabilities)
             {
                 // The write stride matches the allocation size: one pointer per element.
-                Marshal.WriteIntPtr(arrayCapabilities + (i * Marshal.SizeOf(arrayCapabilities)), val.GetObjectPtr());
+                Marshal.WriteIntPtr(arrayCapabilities + (i * Marshal.SizeOf(arrayCapabilities)), capability.GetObjectPtr());
                 i++;
             }
             // i now equals the number of pointers written, which is the element count handed to
@@ -472,9 +471,9 @@ namespace EvdaFen
             // list yields a size of 0.
             IntPtr arrayCapabilities = Marshal.AllocHGlobal(Marshal.SizeOf<IntPtr>() * capabilities.Count);
             int i = 0;
-            foreach (VideoCapability val in capabilities)
+            foreach (VideoCapability capability in capabilities)
             {
-                Marshal.WriteIntPtr(arrayCapabilities + (i * Marshal.SizeOf(arrayCapabilities)), val.GetObjectPtr());
+                Marshal.WriteIntPtr(arrayCapabilities + (i * Marshal.SizeOf(arrayCapabilities)), capability.GetObjectPtr());
                 i++;
             }
             DalmevelLocalCameraSetConstraintsSetcapabilitiesArrayNative(vectorCapabilities, arrayCapabilities, i);
