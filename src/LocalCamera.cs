@@ -520,10 +520,10 @@ namespace EvdaFen
         {
             // A null label is sent as an empty string rather than as a null pointer. The label is
             // converted to a native UTF-8 buffer that lives only for the duration of the call.
-            var strParam = (IntPtr)MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(previewLabel ?? string.Empty);
-            bool result = DalmevelLocalCameraSetPreviewLabelNative(objPtr, strParam);
+            var nativePreviewLabel = MarshalPtrToUtf8.GetInstance().MarshalManagedToNative(previewLabel ?? string.Empty);
+            bool result = DalmevelLocalCameraSetPreviewLabelNative(objPtr, nativePreviewLabel);
             // The buffer is freed whether or not the native call succeeded.
-            Marshal.FreeHGlobal(strParam);
+            Marshal.FreeHGlobal(nativePreviewLabel);
             return result;
         }
 
