@@ -32,9 +32,9 @@ namespace EvdaFen
             System.IntPtr latencyTestDataStatsArr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(System.IntPtr)) * latencyTestDataStats.Count);
 
             int count = 0;
-            foreach (LatencyTestDataStats i in latencyTestDataStats)
+            foreach (LatencyTestDataStats dataStats in latencyTestDataStats)
             {
-                Marshal.WriteIntPtr(latencyTestDataStatsArr + count * Marshal.SizeOf(typeof(System.IntPtr)), i.GetObjectPtr());
+                Marshal.WriteIntPtr(latencyTestDataStatsArr + count * Marshal.SizeOf(typeof(System.IntPtr)), dataStats.GetObjectPtr());
                 count++;
             }
 
@@ -54,8 +54,7 @@ namespace EvdaFen
             for (var i = 0; i < size; i++)
             {
                 // Marshal.SizeOf(arr) is the IntPtr size, the stride between entries.
-                LatencyTestDataStats j = new LatencyTestDataStats(Marshal.ReadIntPtr(arr + i * Marshal.SizeOf(arr)));
-                tempList.Add(j);
+                tempList.Add(new LatencyTestDataStats(Marshal.ReadIntPtr(arr + i * Marshal.SizeOf(arr))));
             }
             this.latencyTestDataStats = tempList;
             // Released only after every entry has been read; a size of 0 leaves the list empty.
