@@ -24,17 +24,17 @@ namespace EvdaFen
 
         static public byte[] RawPointerToByteArray(IntPtr pointer)
         {
-            byte[] pinnedByteArray = null;
+            byte[] byteArray = null;
 
             // An address not returned by ByteArrayToRawPointer, or already released, throws
             // KeyNotFoundException.
-            GCHandle pinnedArray = GCHandleMap[pointer];
-            pinnedArray.Free();
+            GCHandle pinnedByteArray = GCHandleMap[pointer];
+            pinnedByteArray.Free();
             GCHandleMap.Remove(pointer);
-            pinnedByteArray = ByteArrayMap[pointer];
+            byteArray = ByteArrayMap[pointer];
             ByteArrayMap.Remove(pointer);
 
-            return pinnedByteArray;
+            return byteArray;
         }
     }
 }
