@@ -10,8 +10,7 @@ namespace EvdaFen {
         /// Pair each call with Destroy, which releases the native object wrapped here.
         /// </summary>
         public static Contact Create() {
-             Contact ret = new  Contact(DalmevelContactConstructDefaultNative());
-             return ret;
+             return new Contact(DalmevelContactConstructDefaultNative());
         }
 
         public static void Destroy(Contact obj) {

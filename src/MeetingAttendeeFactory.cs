@@ -23,8 +23,7 @@ namespace EvdaFen
         public static MeetingAttendee Create()
         {
             // The wrapper holds the raw native pointer, and Destroy is the matching release.
-            MeetingAttendee obj = new MeetingAttendee(DalmevelMeetingAttendeeConstructDefaultNative());
-            return obj;
+            return new MeetingAttendee(DalmevelMeetingAttendeeConstructDefaultNative());
         }
 
 

@@ -25,8 +25,7 @@ namespace EvdaFen
         /// @brief Constructs a DalmevelMeetingInfo object with default settings.
         public static MeetingInfo Create()
         {
-            MeetingInfo obj = new MeetingInfo(DalmevelMeetingInfoConstructDefaultNative());
-            return obj;
+            return new MeetingInfo(DalmevelMeetingInfoConstructDefaultNative());
         }
 
 
