@@ -208,8 +208,7 @@ namespace EvdaFen
                 // read right away inside its constructor.
                 IntPtr gotParticipantProfilesAddr = DalmevelRoomPropertiesGetparticipantProfilesArrayNative(DalmevelRoomPropertiesGetparticipantProfilesNative(objPtr), ref gotParticipantProfilesSize);
                 for (int i = 0; i < gotParticipantProfilesSize ; i++) {
-                    RoomParticipantProfile gotElemparticipantProfilesParticipantProfiles = new RoomParticipantProfile(System.Runtime.InteropServices.Marshal.ReadIntPtr(gotParticipantProfilesAddr + i * Marshal.SizeOf(gotParticipantProfilesAddr)));
-                    gotParticipantProfiles.Add(gotElemparticipantProfilesParticipantProfiles);
+                    gotParticipantProfiles.Add(new RoomParticipantProfile(System.Runtime.InteropServices.Marshal.ReadIntPtr(gotParticipantProfilesAddr + i * Marshal.SizeOf(gotParticipantProfilesAddr))));
                 }
                 // This wraps the native schedule pointer the same way as the default profile.
                 EventSchedule getschedule = new EventSchedule(DalmevelRoomPropertiesGetscheduleNative(objPtr));
