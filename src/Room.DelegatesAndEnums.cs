@@ -129,7 +129,7 @@ namespace EvdaFen {
 
     // -- Called when the recorder change the call status
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    private delegate void RecorderInCall(System.IntPtr r, bool recorderInCall);
+    private delegate void RecorderInCall(System.IntPtr room, bool recorderInCall);
 
     /// <summary>
     /// The numeric values cross the native boundary as ints, so members must never be renumbered or
