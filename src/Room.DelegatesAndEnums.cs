@@ -8,7 +8,7 @@ namespace EvdaFen {
 
     /// <summary>
     /// Values are passed to and from the native library as raw ints, so each number has to stay
-    /// exactly as it is; RoomModerator is 0 and RoomNone is 1, the reverse of what the names' order
+    /// exactly as it is; RoleModerator is 0 and RoleNone is 1, the reverse of what the names' order
     /// might suggest.
     /// </summary>
     public enum Role : int {
@@ -66,7 +66,7 @@ namespace EvdaFen {
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnMessageTypingIndication(System.IntPtr room, System.IntPtr participant, ChatMessage.ChatMessageTypingIndication typingIndication);
 
-    // -- Evcoreived when a moderation response is evcoreived from the server
+    // -- Received when a moderation response is received from the server
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnModerationResult(System.IntPtr room, Room.RoomModerationResult result, System.IntPtr userContext);
 
@@ -95,7 +95,7 @@ namespace EvdaFen {
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnRemoveRoleChangeAuthorizationResult(System.IntPtr room, Room.RoomRemoveRoleChangeAuthorizationResult result, System.IntPtr userContext);
 
-    // -- Called when the result to a role change request has been evcoreived from the server
+    // -- Called when the result to a role change request has been received from the server
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnRequestRoleChangeResult(System.IntPtr room, Room.RoomRequestRoleChangeResult result, System.IntPtr userContext);
 
@@ -103,7 +103,7 @@ namespace EvdaFen {
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnRoomPropertiesChanged(System.IntPtr room, System.IntPtr roomProperties);
 
-    // -- Called when the favorite request has been evcoreived from the server
+    // -- Called when the favorite request has been received from the server
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnSetFavoriteResult(System.IntPtr room, bool isFavorite, Room.RoomSetFavoriteResult result);
 
@@ -115,7 +115,7 @@ namespace EvdaFen {
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnSetRoomPropertiesResult(System.IntPtr room, Room.RoomSetPropertiesResult result);
 
-    // -- Called when the SetSubject result is evcoreived.
+    // -- Called when the SetSubject result is received.
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     private delegate void OnSetSubject(System.IntPtr room, System.IntPtr subject);
 
@@ -199,7 +199,7 @@ namespace EvdaFen {
       RoomexitreasonBooted = 6, //!< Local user has been booted.
       RoomexitreasonShuttingDown = 7, //!< Lost connection to router because router shutdown.
       RoomexitreasonMiscLocalError = 8, //!< Miscellaneous local error.
-      RoomexitreasonMiscRemoteError = 9 //!< Server response indicates a problem occcoreed.
+      RoomexitreasonMiscRemoteError = 9 //!< Server response indicates a problem occurred.
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ namespace EvdaFen {
       RoommediadisablereasonServerShuttingDown = 5, //!< Central server is shutting down
       RoommediadisablereasonConferenceDestroyed = 6, //!< Conference being destroyed by service
       RoommediadisablereasonMiscLocalError = 7, //!< Miscellaneous local error.
-      RoommediadisablereasonMiscRemoteError = 8 //!< Server response indicates a problem occcoreed.
+      RoommediadisablereasonMiscRemoteError = 8 //!< Server response indicates a problem occurred.
     }
 
     /// <summary>
@@ -306,7 +306,7 @@ namespace EvdaFen {
       RoommediafailreasonRejected = 15, //!< Access to the conference was rejected.  User it not permitted to access this conference.
       RoommediafailreasonUnknownError = 16, //!< Client does not recognize the media failure response from the server
       RoommediafailreasonMiscLocalError = 17, //!< Miscellaneous local error.
-      RoommediafailreasonMiscRemoteError = 18 //!< Server response indicates a problem occcoreed.
+      RoommediafailreasonMiscRemoteError = 18 //!< Server response indicates a problem occurred.
     }
 
     /// <summary>
